@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class GravityShiftTotemScript : MonoBehaviour
+{
+	public float gravityDuration;
+
+	private bool isInPlayMode;
+	private GameController gameController;
+
+	private Animator totemAnimator;
+	private GravityShiftEffectScript linkedObject;
+
+	void Start(){
+		totemAnimator = GetComponent<Animator> ();
+		gameController = GetComponentInParent<GameController> ();
+		configureInitialProperties ();
+		gameController.OnPlayStateEntered += enableTotem;
+		gameController.OnSolutionStateEntered += disableTotem;
+		gameController.OnCreateStateEntered += disableTotem;
+	}
+
+	void OnDestroy(){
+		linkedObject = null;
+		gameController.OnPlayStateEntered -= enableTotem;
+		gameController.OnSolutionStateEntered -= disableTotem;
+		gameController.OnCreateStateEntered -= disableTotem;
+	}
+
+	private void configureInitialProperties(){
+		isInPlayMode = false;
+	}
+
+	private void enableTotem(){
+		isInPlayMode = true;
+
+		totemAnimator.ResetTrigger ("totemActivate");
+		totemAnimator.ResetTrigger ("totemDeactivate");
+		totemAnimator.SetTrigger ("totemIdlePlay");
+
+	}
+
+	private void disableTotem(){
+		isInPlayMode = false;
+
+		totemAnimator.ResetTrigger ("totemActivate");
+		totemAnimator.ResetTrigger ("totemDeactivate");
+		linkedObject = null;
+		totemAnimator.SetTrigger ("totemReset");
+	}
+
+	public void ActivateEffect(GravityShiftEffectScript caller) {
+		linkedObject = caller;
+		totemAnimator.SetTrigger ("totemActivate");
+	}
+
+	public void DeactivateEffect(){
+		linkedObject = null;
+		totemAnimator.SetTrigger ("totemDeactivate");
+	}
+
+	void OnTriggerEnter2D(Collider2D colliderObject){
+		if (!isInPlayMode || linkedObject) {
+			return;
+		}
+
+		GravityShiftEffectScript linkedItem = colliderObject.GetComponent<GravityShiftEffectScript>();
+
+		if (linkedItem != null) {
+			linkedItem.EnteredGravityTotem (this);
+		}
+
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelCanvas : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[Prefab("Popup canvas")]
+public class PopupCanvas : Singleton<PopupCanvas>
+{
+	// singleton
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PrepareForUploadArea : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+}

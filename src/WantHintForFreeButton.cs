@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent (typeof (Button))]
+public class WantHintForFreeButton : MonoBehaviour
+{
+	private ElementPlacer elementPlacer;
+
+	// Use this for initialization
+	void Start ()
+	{
+        this.elementPlacer = FindObjectOfType<ElementPlacer>();
+
+		GetComponent<Button> ().onClick.AddListener (ClickedWantHintButton);
+	}
+
+	void ClickedWantHintButton ()
+	{
+        PlaceHint();
+    }
+
+    void PlaceHint()
+    {
+        Player.Instance.OnHintUsed ();
+        var gameController = FindObjectOfType<GameController> ();
+        gameController.EnsureIsInState (GameController.GameState.Solution);
+        this.elementPlacer.PlaceNewHint ();
+        var cameraFitter = FindObjectOfType<CameraFitter> ();
+        cameraFitter.FitCameraToLevelBounds (true, true);
+    }
+}
