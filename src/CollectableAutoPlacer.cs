@@ -20,15 +20,15 @@ public class CollectableAutoPlacer : BaseBehaviour {
 	List<Vector2> positions = new List<Vector2>();
 	
 	void Start() {
-		firstCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero);
+		firstCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero, false);
 		firstCoin.transform.SetParent(null);
 		firstCoin.gameObject.SetActive(false);
 
-		secondCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero);
+		secondCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero, false);
 		secondCoin.transform.SetParent(null);
 		secondCoin.gameObject.SetActive(false);
 
-		thirdCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero);
+		thirdCoin = elementPlacer.PlaceLayoutElement(ElementType.Collectable, Vector2.zero, false);
 		thirdCoin.transform.SetParent(null);
 		thirdCoin.gameObject.SetActive(false);
 
@@ -49,7 +49,7 @@ public class CollectableAutoPlacer : BaseBehaviour {
 	}
 
 	IEnumerator ExecuteRoutine() {
-		GameObject[] collectableObjects = elementPlacer.GetAllLayoutElementsOfTypes(ElementType.Collectable);
+		GameObject[] collectableObjects = elementPlacer.GetAllLayoutElementsOfTypes(new ElementType[] { ElementType.Collectable });
 		if (collectableObjects.Length > 0) {
 			//If there is already a collectable, just don't do anything.
 			yield break;

@@ -38,6 +38,7 @@ public class CommunityLevelSolveScene : BaseBehaviour
 
 		PlayCurrentlevelButton.NumberOfRequiredGems = (int)GameConfig.Instance.gemsRequiredToPlayCommunityLevel;
 		GoToNextLevelButton.gameObject.SetActive(CommunityLevelIterator.Instance.NextLevelExists);
+		GoToNextLevelButton.onClick.AddListener(CommunityLevelIterator.Instance.PlayNextLevel);
 		gameController.OnSolutionStateEntered += OnSolutionStateEntered;
 	}
 

@@ -57,7 +57,7 @@ public class ElementHandle : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 			return;
 		}
 		Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		elementPlacer.PlaceSolutionElement(elementType, worldPosition);
+		elementPlacer.PlaceSolutionElement(elementType, worldPosition, false);
     }
 
 	void HideSelf()

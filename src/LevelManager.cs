@@ -70,6 +70,7 @@ public class LevelManager : MonoBehaviour {
                 _currentLevel = Level.FromBinayReader(reader);
             }
         }
+        _currentLevel.localPath = path;
         
         InstantiateCurrentLevel(edit: true);
     }
@@ -93,6 +94,7 @@ public class LevelManager : MonoBehaviour {
                 _currentLevel = Level.FromBinayReader(reader);
             }
         }
+        _currentLevel.localPath = path;
         
         InstantiateCurrentLevel(edit);
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using System;
 using System.Collections;
-using AssemblyCSharp;
 
 [RequireComponent(typeof(LevelSolveAttemptWWWPost))]
 public class LevelSolveAttemptTracker : MonoBehaviour {

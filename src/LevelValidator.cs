@@ -76,7 +76,7 @@ public class LevelValidator : MonoBehaviour {
 		{
 			LevelIsInvalid( "Need at least " + ((int)(minimumLayoutElements - numLayoutElements)) + " more elements in the level" );
 		}
-		else if (numSolutionElements < minimumElements)
+		else if (numSolutionElements == 0)
 		{
 			LevelIsInvalid( "Click on an element to hide it!" );
 		}

@@ -17,7 +17,7 @@ public class Message
 
     public static Message FromJSONObject(JSONObject json)
     {
-        string backendID = json["id"].ToString();
+        string backendID = json["id"].str;
         string title = json["title"].str;
         string body = json["body"].str;
 

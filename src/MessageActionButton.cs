@@ -41,7 +41,7 @@ public class MessageActionButton : MonoBehaviour {
 		}
 		gameObject.SetActive(true);
 		gameObject.SetActive(Action.CanBeExecuted());
-		if (Action.Type != MessageAction.MessageActionType.Gems) {
+		if (Action.Type != MessageAction.ActionType.CollectReward) {
 			GemsRoot.gameObject.SetActive(false);
 		}
 		else {

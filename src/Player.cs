@@ -846,19 +846,19 @@ public class Player : Singleton<Player> {
 	}
 
 	public int GetNumCreatedLiveLevels(MultiplayerPortal portal) {
-		return _communityProgress.GetNumCreatedLiveLevels (portal);
+		return CommunityProgress.GetNumCreatedLiveLevels (portal);
 	}
 
 	public int GetNumAvailableLevelSlots (MultiplayerPortal portal) {
-		return _communityProgress.GetNumAvailableSlots (portal);
+		return CommunityProgress.GetNumAvailableSlots (portal);
 	}
 
 	public void UpdateNumberOfAvailableLevelSlots(MultiplayerPortal portal, int numAvailableLevelSlots) {
-		_communityProgress.UpdateNumberOfAvailableSlots (portal, numAvailableLevelSlots);
+		CommunityProgress.UpdateNumberOfAvailableSlots (portal, numAvailableLevelSlots);
 	}
 
 	public void UnlockLevelSlot(MultiplayerPortal portal) {
-		_communityProgress.UnlockLevelSlot(portal);
+		CommunityProgress.UnlockLevelSlot(portal);
 		SaveToDiskWhenPossible();
 	}
 

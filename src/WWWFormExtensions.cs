@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FBWrapper;
+using FBUser = FBWrapper.FBUser;
 
 public static class WWWFormExtensions {
 	public static void AddPlayerId(this WWWForm form, Player player) {

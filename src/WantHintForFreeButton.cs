@@ -21,7 +21,6 @@ public class WantHintForFreeButton : MonoBehaviour
 
     void PlaceHint()
     {
-        Player.Instance.OnHintUsed ();
         var gameController = FindObjectOfType<GameController> ();
         gameController.EnsureIsInState (GameController.GameState.Solution);
         this.elementPlacer.PlaceNewHint ();

@@ -51,7 +51,6 @@ public class WantHintWithGemsButton : MonoBehaviour
 
     void PlaceHint ()
     {
-        Player.Instance.OnHintUsed ();
         var gameController = FindObjectOfType<GameController> ();
         gameController.EnsureIsInState (GameController.GameState.Solution);
         this.elementPlacer.PlaceNewHint ();

@@ -1,0 +1,47 @@
+using System.Globalization;
+using UnityEngine;
+
+// What the device tells about itself: region, language, platform and push token.
+public static class DeviceUtils {
+
+	// Set once the player was asked for push permissions
+	public static bool AskedForPushPermissions { get; private set; }
+
+	public static string CountryCode() {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		if (string.IsNullOrEmpty(culture.Name)) {
+			return "US";
+		}
+		// a neutral culture ("en") names no region: take its specific one ("en-US")
+		return new RegionInfo(CultureInfo.CreateSpecificCulture(culture.Name).Name).TwoLetterISORegionName;
+	}
+
+	public static string LanguageCode() {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		if (string.IsNullOrEmpty(culture.Name)) {
+			return "en";
+		}
+		return culture.TwoLetterISOLanguageName;
+	}
+
+	public static string Platform() {
+		switch (Application.platform) {
+		case RuntimePlatform.IPhonePlayer:
+			return "ios";
+		case RuntimePlatform.Android:
+			return "android";
+		default:
+			return Application.platform.ToString().ToLowerInvariant();
+		}
+	}
+
+	public static void AskForPushPermissions() {
+		AskedForPushPermissions = true;
+	}
+
+	// The push service hands the token over once the player allowed notifications;
+	// there is no push service in this build, so there is no token.
+	public static string GetPushToken() {
+		return string.Empty;
+	}
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Clifton.Tools.Data;
+
+public static class DictionaryExtensions {
+	public static void Serialize(this Dictionary<int, int> dictionary, RawSerializer rs) {
+		rs.Serialize(dictionary.Count);
+		foreach (var kvp in dictionary) {
+			rs.Serialize(kvp.Key);
+			rs.Serialize(kvp.Value);
+		}
+	}
+
+	public static void Deserialize(this Dictionary<int, int> dictionary, RawDeserializer rd) {
+		dictionary.Clear();
+		int n = rd.DeserializeInt();
+		for (int i = 0; i < n; i++) {
+			int key = rd.DeserializeInt();
+			dictionary.Add(key, rd.DeserializeInt());
+		}
+	}
+}

@@ -1,0 +1,41 @@
+// The host's part: what Unity's player loop, build settings and editor do. Not a Unity API.
+using System;
+
+namespace UnityEngine
+{
+	// Objects built while a scene's builder runs wake (Awake, OnEnable) together when it returns, as a loaded scene does.
+	// Prefabs are best built under an inactive GameObject: like Unity's prefab assets they never wake, while their
+	// copies made by Instantiate do. Registered resources survive scene loads.
+	public static partial class EngineHost
+	{
+		// Every object gone (without messages), time at zero, queued loads and registrations cleared
+		public static void Reset() { Engine.Reset(); }
+
+		public static void SetPaths(string dataPath, string persistentDataPath)
+		{
+			Application.dataPath = dataPath;
+			Application.persistentDataPath = persistentDataPath;
+		}
+
+		// Application.LoadLevel(sceneName) runs build; scenes are numbered in the order registered
+		public static void RegisterScene(string sceneName, Action build)
+		{
+			if (!Engine.sceneNames.Contains(sceneName)) Engine.sceneNames.Add(sceneName);
+			Engine.sceneBuilders[sceneName] = build;
+		}
+
+		// What Resources.Load(path) returns
+		public static void RegisterResource(string path, Object asset)
+		{
+			Engine.resources[path] = asset;
+			GameObject gameObject = asset as GameObject ?? (asset as Component)?.gameObject;
+			if (gameObject != null) gameObject.transform.root.gameObject.keepOnLoad = true;
+		}
+
+		// One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, deferred destroys, queued scene loads
+		public static void Step(float deltaTime = 1f / 60f) { Engine.Step(deltaTime); }
+
+		// Sends OnApplicationQuit, as Unity does when the player quits
+		public static void Quit() { Engine.Quit(); }
+	}
+}

@@ -1,0 +1,28 @@
+// The host's part (not a Unity API): what the device would report to UnityEngine.Input.
+namespace UnityEngine
+{
+	public static partial class EngineHost
+	{
+		// The touches Input reports from now on (none by default); the host gives each its phase.
+		public static void SetTouches(params Touch[] touches)
+		{
+			Input.touches = touches ?? new Touch[0];
+		}
+
+		// The mouse position and left button; a changed button shows as GetMouseButtonDown/Up in the next frame.
+		public static void SetMouse(Vector3 position, bool button0)
+		{
+			Input.mouse = position;
+			if (Input.mouseButton0 == button0) return;
+			Input.mouseButton0 = button0;
+			Input.mouseButton0ChangedFrame = Time.frameCount;
+		}
+
+		// The scroll wheel's movement, seen by Input.GetAxis("Mouse ScrollWheel") in the next frame.
+		public static void SetScrollWheel(float scroll)
+		{
+			Input.scrollWheel = scroll;
+			Input.scrollWheelFrame = Time.frameCount;
+		}
+	}
+}
