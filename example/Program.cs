@@ -1,0 +1,28 @@
+// The start: does the host's part (paths, prefabs, scenes), loads a scene and steps the game's frames.
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		string scene = "CampaignScene";
+		string saveFolder = "save";
+		int frames = -1;
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i] == "--save") saveFolder = args[++i];
+			else if (args[i] == "--frames") frames = int.Parse(args[++i]);
+			else scene = args[i];
+		}
+		Directory.CreateDirectory(saveFolder);
+		GameStart.Register(Path.GetFullPath("Assets"), Path.GetFullPath(saveFolder));
+		Application.LoadLevel(scene);
+		for (int frame = 0; frames < 0 || frame < frames; frame++) {
+			EngineHost.Step(1f / 60f);
+			Thread.Sleep(16);
+		}
+		EngineHost.Quit();
+	}
+}
