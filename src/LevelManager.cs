@@ -117,7 +117,7 @@ public class LevelManager : MonoBehaviour {
 
     public static string[] AllCreatedLevelPaths()
     {
-        return Directory.GetFiles(CreatedLevelsPath(), "*.bytes");
+        return CreatedLocalLevelsGetter.AllCreatedLevelPathsInPortal(MultiplayerPortal.CurrentPortal);
     }
 
     public static string LevelScreenshotPath(Level level)

@@ -240,6 +240,10 @@ public class Player : Singleton<Player> {
 
 	#endregion
 
+	private void Awake() {
+		LoadFromDisk();
+	}
+
 	private void Start() {
 		LoadFromDisk();
 

@@ -43,6 +43,7 @@ public class UploadLevelButton : MonoBehaviour
         }
 
         isFocused = true;
+        button.interactable = true;
         this.animator.SetTrigger("Focus");
     }
 
@@ -54,6 +55,7 @@ public class UploadLevelButton : MonoBehaviour
         }
 
         isFocused = false;
+        button.interactable = false;
         this.animator.SetTrigger("Unfocus");
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -29,11 +30,10 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(SaveFolder, true); } catch (IOException) { }
 	}
 
-	static string FindRoot()
+	// The checkout this file was built from
+	static string FindRoot([CallerFilePath] string thisFile = "")
 	{
-		string folder = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(folder, "Game.slnx"))) folder = Path.GetDirectoryName(folder);
-		return folder;
+		return Path.GetDirectoryName(Path.GetDirectoryName(thisFile));
 	}
 
 	// Loads a scene as Application.LoadLevel does and runs its first frame

@@ -436,6 +436,10 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 			Random.generator = new System.Random(0);
+			Physics2D.gravity = new Vector2(0f, -9.81f);
+			Input.touches = new Touch[0];
+			Input.mouseButton0 = false;
+			Input.scrollWheel = 0f;
 		}
 	}
 }

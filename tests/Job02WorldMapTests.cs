@@ -1,0 +1,47 @@
+// Job 2, the world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level.
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Job02WorldMapTests : MapTest
+{
+	static WorldMapSPLevelMark Mark(string level)
+	{
+		return Named<WorldMapSPLevelMark>(level);
+	}
+
+	[Fact]
+	public void FinishedLevelsUnlockTheNextMarksCoinsLockOneAndAMarkEntersItsLevel()
+	{
+		LoadMapAndRegister();
+		Assert.True(Mark("level1").markButton.interactable);
+		Assert.False(Mark("level2").markButton.interactable);
+		Assert.False(Named<Button>("Portal First").interactable);
+
+		// finished as the level scene finishes it (one coin collected each), then back to the map
+		Player.Instance.FinishedCampaignLevel(Mark("level1").Level, 1);
+		Load("CampaignScene");
+		Assert.True(Mark("level2").markButton.interactable);
+		Assert.True(Named<Button>("Portal First").interactable);
+		Assert.False(Mark("level3").markButton.interactable);
+		Assert.Equal(MultiplayerPortal.PortalType.First, Player.Instance.HighesUnlockedMPPortalType);
+
+		Player.Instance.FinishedCampaignLevel(Mark("level2").Level, 1);
+		Player.Instance.FinishedCampaignLevel(Mark("level3").Level, 1);
+		Frames(70); // saved to disk; the game started again shows the same map
+		Restart();
+		Assert.Equal("3", Find<CollectedGems>().numberOfGemsText.text);
+		// level 4 needs 5 coins: its mark carries the lock, and pressing it offers coins instead of the level
+		Assert.Same(Mark("level4").transform, Find<MarkLocked>().transform.parent);
+		Assert.Equal("5", Find<MarkLocked>().numberOfGemsNeededText.text);
+		Press(Mark("level4").markButton);
+		Assert.Equal("2", GetMoreCoins.Instance.amountNeededText.text);
+		Assert.True(Showing(GetMoreCoins.Instance));
+		Frames(5);
+		Assert.Equal("CampaignScene", Application.loadedLevelName);
+
+		Press(Mark("level2").markButton);
+		Until(() => Application.loadedLevelName == "CampaignLevelScene");
+		Assert.Equal("level2", ApplicationManager.Instance.LastSceneTransition.Level.campaignIdentifier);
+	}
+}

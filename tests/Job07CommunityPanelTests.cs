@@ -1,0 +1,143 @@
+// Job 7, the community panel on the world map; and ServerTest, the server calls the community tests make as other players (or to check the server).
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public abstract class ServerTest : GameTest
+{
+	// A request to the server stand-in (a POST when fields are given, name/value pairs); its reply as JSON
+	protected static JSONObject Call(string path, params string[] fields)
+	{
+		WWWForm form = new WWWForm();
+		for (int i = 0; i < fields.Length; i += 2) form.AddField(fields[i], fields[i + 1]);
+		return Call(path, fields.Length > 0 ? form : null);
+	}
+
+	protected static JSONObject Call(string path, WWWForm form)
+	{
+		WWW www = form == null ? new WWW(GameServerHost.DefaultUrl + path) : new WWW(GameServerHost.DefaultUrl + path, form);
+		SpinWait.SpinUntil(() => www.isDone);
+		Assert.True(www.error == null, path + ": " + www.error);
+		return new JSONObject(www.text);
+	}
+
+	protected static string NewPlayer()
+	{
+		return Call("/Player/CreateNew", "platform", "test")["id"].str;
+	}
+
+	// Uploads a level file written by the game's Level code, as the given player; the level's id
+	protected static string UploadLevel(string playerId, MultiplayerPortal.PortalType portal)
+	{
+		Level level = new Level();
+		level.GenerateNewLocalIdentifier();
+		WWWForm form = new WWWForm();
+		form.AddField("playerId", playerId);
+		form.AddField("portalId", MultiplayerPortal.PortalFromType(portal).Id);
+		using (MemoryStream stream = new MemoryStream()) {
+			using (BinaryWriter writer = new BinaryWriter(stream)) level.ToBinaryWriter(writer);
+			form.AddBinaryData("file", stream.ToArray());
+		}
+		form.AddBinaryData("image", new Texture2D(4, 4).EncodeToPNG(), "image.png", "image/png");
+		return Call("/Level/Upload", form)["id"].str;
+	}
+
+	protected string LoadMapAsNewPlayer()
+	{
+		Load("CampaignScene");
+		Until(() => Player.Instance.ExistsInBackend());
+		return Player.Instance.BackendId;
+	}
+}
+
+public class Job07CommunityPanelTests : ServerTest
+{
+	[Fact]
+	public void PanelListsMyLevelsCollectsLikesOnceDeletesUnlocksSlotsAndPlaysOrCreates()
+	{
+		string me = LoadMapAsNewPlayer();
+		Player player = Player.Instance;
+		// levels 1 and 2 finished: the map shows the first two portals (ranks 1 and 2)
+		foreach (string level in new[] { "level1", "level2" })
+			player.FinishedCampaignLevel(UnityEngine.Object.FindObjectsOfType<WorldMapSPLevelMark>().First(m => m.Identifier == level).Level, 0);
+		Load("CampaignScene");
+		MultiplayerPortal first = MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.First);
+		// a level of mine on the server, liked and played once by someone else, and one still on this device
+		string live = UploadLevel(me, MultiplayerPortal.PortalType.First), other = NewPlayer();
+		Call("/Level/Like", "playerId", other, "levelId", live);
+		Call("/Level/AddResult", "playerId", other, "levelId", live, "secondsTook", "5", "numTries", "1", "secondsInPlayMode", "2",
+			"numElementsUsed", "1", "numHintsUsed", "0", "maxElementsToUse", "1", "solved", "0");
+		Level local = new Level();
+		local.GenerateNewLocalIdentifier();
+		string localPath = GameConfig.Instance.GetLocalLevelCommunityPathForPortal(local, first);
+		local.ToPath(localPath);
+
+		// the first portal's mark opens the panel; its show animation starts (the animation's event) and the ranks update
+		WordMapMPPortalMark mark = UnityEngine.Object.FindObjectsOfType<WordMapMPPortalMark>().First(m => m.portalType == MultiplayerPortal.PortalType.First);
+		Press(mark.GetComponent<Button>());
+		WorldPanel panel = mark.worldPanel;
+		panel.SendMessage("PopupAnimationDidStart");
+		CommunityRankSwitchButton[] ranks = panel.GetComponentsInChildren<CommunityRankSwitchButton>();
+		Assert.Equal(new[] { "Rank 1", "Rank 2", "Locked" }, ranks.Select(r => r.text.text));
+		Assert.Equal(new[] { true, true, false }, ranks.Select(r => r.toggle.interactable));
+		Assert.True(ranks[0].toggle.isOn);
+
+		// my levels of the portal: the live one with its like and play, then the local one
+		Transform content = panel.createdLevelsList.GetComponent<ScrollRect>().content;
+		Func<CreatedLevelEntry[]> rows = () => content.GetComponentsInChildren<CreatedLevelEntry>();
+		Until(() => rows().Length == 2);
+		Assert.Equal(live, rows()[0].LiveLevelJSONObject.backendIdentifier);
+		Assert.Equal(new[] { "1", "1", "0", "0" }, new[] { rows()[0].likesText.text, rows()[0].playsText.text, rows()[1].likesText.text, rows()[1].playsText.text });
+		Assert.Equal("1/3", panel.levelSlotsText.text);
+		Assert.Equal(1u, player.CurrentAmountGems());  // the like's reward
+
+		// rank 2 has none of my levels; back to rank 1, the like's reward is not given again
+		ranks[1].toggle.isOn = true;
+		Until(() => panel.levelSlotsText.text == "0/3" && rows().Length == 0);
+		ranks[0].toggle.isOn = true;
+		Until(() => rows().Length == 2);
+		Assert.Equal(1u, player.CurrentAmountGems());
+
+		// a slot costs 12 coins: refused with fewer (Get More Coins tells how many are missing), bought with 12
+		Button unlock = panel.unlockLevelSlotButton.GetComponent<Button>();
+		Press(unlock);
+		Assert.Equal("1/3", panel.levelSlotsText.text);
+		Assert.Equal("11", GetMoreCoins.Instance.amountNeededText.text);
+		player.Reward(PlayerReward.WithGems(11, PlayerReward.Origin.Unknown));
+		Press(unlock);
+		Assert.Equal("1/4", panel.levelSlotsText.text);
+		Assert.Equal(0u, player.CurrentAmountGems());
+
+		// delete the local level (its file), then the live one (on the server)
+		rows()[1].GetComponent<Toggle>().isOn = true;
+		Press(panel.deleteLevelButton.GetComponent<Button>());
+		Until(() => rows().Length == 1);
+		Assert.False(File.Exists(localPath));
+		rows()[0].GetComponent<Toggle>().isOn = true;
+		Press(panel.deleteLevelButton.GetComponent<Button>());
+		Until(() => rows().Length == 0);
+		Assert.Equal(0, Call("/Player/CreatedLevelsInPortal?playerId=" + me + "&portalId=" + first.Id).list.Count);
+
+		// play a random level of the portal made by someone else
+		UploadLevel(other, MultiplayerPortal.PortalType.First);
+		Press(ButtonNamed(panel, "Play Random Level"));
+		Until(() => Application.loadedLevelName == "CommunityLevelSolveScene");
+		Assert.NotEqual(me, ApplicationManager.Instance.LastSceneTransition.Level.createdByPlayerId);
+
+		// back on the map, create a new level
+		Load("CampaignScene");
+		Press(UnityEngine.Object.FindObjectsOfType<WordMapMPPortalMark>().First(m => m.portalType == MultiplayerPortal.PortalType.First).GetComponent<Button>());
+		Press(ButtonNamed(Find<WorldPanel>(), "Create New Level"));
+		Until(() => Application.loadedLevelName == "CommunityLevelCreateScene");
+		Assert.Equal(MultiplayerPortal.PortalType.First, MultiplayerPortal.CurrentType);
+	}
+
+	static Button ButtonNamed(Component root, string name)
+	{
+		return root.GetComponentsInChildren<Button>().First(b => b.name == name);
+	}
+}

@@ -1,0 +1,100 @@
+// Job 8, solving community levels: another player's random level of the portal solved (result posted, coins for its coins), liked or disliked, the next one paid for; no level left shows the message; a failed download.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Job08SolveCommunityTests : CommunityTest
+{
+	[Fact]
+	public void AnotherPlayersRandomLevelsAreSolvedRatedAndPaidForUntilNoneIsLeft()
+	{
+		// another player's two levels in the third portal (which the other tests leave empty)
+		string other = Json("/Player/CreateNew", Form("platform", "test"))["id"].str;
+		string[] theirs = { Upload(other, "levels/level2"), Upload(other, "levels/level4") };
+		Load("CampaignScene");
+		Until(() => Player.Instance.ExistsInBackend());
+		string me = Player.Instance.BackendId;
+		Assert.Equal(theirs.OrderBy(id => id), Json("/Level/Random?portalId=4&playerId=" + me).list.Select(l => l["id"].str).OrderBy(id => id));
+		Player.Instance.Reward(PlayerReward.WithGems(5, PlayerReward.Origin.Unknown));
+
+		// the portal's panel plays a random level: one of theirs, solved with its two coins picked up
+		MultiplayerPortal.CurrentType = MultiplayerPortal.PortalType.Third;
+		Press(Find<WorldPanel>().GetComponentsInChildren<Button>().First(b => b.name == "Play Random Level"));
+		string first = Solve(other);
+		Assert.Equal(7u, Player.Instance.CurrentAmountGems());
+		Until(() => Json("/Level/" + first)["timesPlayed"].n == 1);
+		Press(Named("Like"));
+		Until(() => Json("/Level/" + first)["likes"].n == 1);
+
+		// the next level costs a coin: the other one, disliked, solved
+		Press(Named("Next level"));
+		string second = Solve(other);
+		Assert.NotEqual(first, second);
+		Assert.Equal(8u, Player.Instance.CurrentAmountGems());
+		Press(Named("Dislike"));
+		Until(() => Json("/Level/" + second)["dislikes"].n == 1);
+		Assert.Equal(0f, Json("/Level/" + second)["likes"].n);
+
+		// both solved: the next coin finds none left
+		Press(Named("Next level"));
+		Until(() => Message == "No levels were found");
+		Assert.Equal(7u, Player.Instance.CurrentAmountGems());
+		Assert.Equal(second, Find<LevelManager>().CurrentLevel.backendIdentifier);
+	}
+
+	[Fact]
+	public void AnUnknownLevelIdFailsToDownloadAndTheMapStays()
+	{
+		Load("CampaignScene");
+		Until(() => Player.Instance.ExistsInBackend());
+		PlayLevelWithIDButton byId = Find<PlayLevelWithIDButton>();
+		Press(byId.GetComponent<Button>());
+		byId.inputField.onEndEdit.Invoke("000000000000000000000000");
+		Until(() => Message.StartsWith("We are having trouble connecting to the server"));
+		Frames(30);
+		Assert.Equal("CampaignScene", Application.loadedLevelName);
+	}
+
+	// The level opened in the solve scene (someone else's, from the player's view), solved: the drawer's elements placed where its
+	// solution has them, Play, then the physics engine's part: the ball picks up every coin and reaches the altar. The level's id
+	LevelManager solved;
+
+	string Solve(string createdBy)
+	{
+		Until(() => Application.loadedLevelName == "CommunityLevelSolveScene" && Find<LevelManager>() != solved && Find<LevelManager>().CurrentLevel != null);
+		Frames(2);
+		solved = Find<LevelManager>();
+		Level level = solved.CurrentLevel;
+		Assert.Equal(createdBy, level.createdByPlayerId);
+		foreach (ElementState element in level.solutionElements.GetElementsState())
+			PlaceFromDrawer(element.GetElementType(), element.GetWorldPosition());
+		Press(Named("Play button"));
+		Collider2D ball = Layout(ElementType.PlayerBall).GetComponent<Collider2D>();
+		foreach (GameObject coin in Find<ElementPlacer>().GetAllLayoutElementsOfTypes(new[] { ElementType.Collectable }))
+			coin.SendMessage("OnTriggerEnter2D", ball);
+		ReachAltar();
+		return level.backendIdentifier;
+	}
+
+	static WWWForm Form(string key, string value)
+	{
+		WWWForm form = new WWWForm();
+		form.AddField(key, value);
+		return form;
+	}
+
+	// A level file of the game's own (read and written by its Level code) uploaded by a player to the third portal; its id
+	static string Upload(string playerId, string levelFile)
+	{
+		WWWForm form = Form("playerId", playerId);
+		form.AddField("portalId", MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.Third).Id);
+		using (MemoryStream stream = new MemoryStream()) {
+			using (BinaryWriter writer = new BinaryWriter(stream)) LevelFile(levelFile).ToBinaryWriter(writer);
+			form.AddBinaryData("file", stream.ToArray());
+		}
+		form.AddBinaryData("image", new Texture2D(4, 4).EncodeToPNG(), "image.png", "image/png");
+		return Json("/Level/Upload", form)["id"].str;
+	}
+}

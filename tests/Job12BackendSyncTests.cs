@@ -1,0 +1,34 @@
+// Job 12, backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission answer is kept.
+using UnityEngine;
+using Xunit;
+
+public class Job12BackendSyncTests : MapTest
+{
+	[Fact]
+	public void ProgressReachesTheServerTheUdidIsAcknowledgedAndThePushAnswerIsKept()
+	{
+		string id = LoadMapAndRegister();
+		Frames(400); // the sync loop runs once the player exists
+		Player.Instance.FinishedCampaignLevel(Named<WorldMapSPLevelMark>("level1").Level, 2);
+		Until(() => { Frames(60); JSONObject player = ServerPlayer(id); return player["numGems"] != null && player["numGems"].n == 2; }, 30);
+		Assert.Equal("level1", ServerPlayer(id)["lastCompletedLevelName"].str);
+		string udid = Singleton<AppSalesSDK>.Instance.GetOpenUDID();
+		Until(() => Player.Instance.AcknowledgedOpenUDID == udid);
+
+		// asked for push notifications (after an upload, as LevelUploader tells the player): "No" is kept
+		Player.Instance.OnLevelUploaded();
+		GenericPopup popup = GenericPopup.Instance;
+		Assert.StartsWith("Do you want to receive push notifications?", popup.Title);
+		Assert.True(Showing(popup.popup));
+		Press(popup.CancelButton);
+		Assert.True(Showing(popup.popup, "Hide"));
+		Player.Instance.OnLevelUploaded();
+		Assert.True(Showing(popup.popup, "Hide"));
+
+		Frames(70);
+		Restart();
+		Assert.Equal(udid, Player.Instance.AcknowledgedOpenUDID);
+		Player.Instance.OnLevelUploaded();
+		Assert.False(Showing(GenericPopup.Instance.popup));
+	}
+}
