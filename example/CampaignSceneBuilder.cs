@@ -48,7 +48,7 @@ public static class CampaignSceneBuilder
 			Button button = Button(campaign[i].level, scene.map);
 			button.GetComponent<RectTransform>().anchoredPosition = new Vector2(300 + 400 * i, 300 + 250 * i);
 			WorldMapSPLevelMark mark = button.gameObject.AddComponent<WorldMapSPLevelMark>();
-			mark.levelAsset = Asset(Application.dataPath + "/binary-resources/levels/" + campaign[i].level + ".bytes");
+			mark.levelAsset = LevelSceneBuilder.CampaignLevelAsset(campaign[i].level);
 			mark.numberOfRequiredGems = campaign[i].coins;
 			mark.campaignScene = scene;
 			mark.markButton = button;

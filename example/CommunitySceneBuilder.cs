@@ -59,11 +59,10 @@ public static class CommunitySceneBuilder
 		Button back = Button("Return to editing", prepare, p.gameController.ReturnToCreateState);
 
 		CommunityLevelCreateScene scene = Add<CommunityLevelCreateScene>("Community level create scene", null);
-		string templates = Path.Combine(Application.dataPath, "binary-resources", "templates");
-		string[] files = Directory.Exists(templates) ? Directory.GetFiles(templates, "*.bytes") : new string[0];
+		string[] files = Directory.GetFiles(Path.Combine(Application.dataPath, "binary-resources", "templates"), "*.bytes");
 		Array.Sort(files, StringComparer.Ordinal);
 		scene.templateLevelAssets = Array.ConvertAll(files, Asset);
-		if (files.Length > 0) scene.defaultLevelAsset = scene.templateLevelAssets[0];
+		scene.defaultLevelAsset = scene.templateLevelAssets[0];
 		scene.elementPlacer = p.elementPlacer;
 		scene.selectionManager = p.selectionManager;
 		scene.elementsDrawer = p.drawer;
@@ -112,10 +111,7 @@ public static class CommunitySceneBuilder
 		scene.levelManager = p.levelManager;
 		scene.gameController = p.gameController;
 		scene.elementPlacer = p.elementPlacer;
-		string levels = Path.Combine(Application.dataPath, "binary-resources", "levels");
-		string[] files = Directory.Exists(levels) ? Directory.GetFiles(levels, "*.bytes") : new string[0];
-		Array.Sort(files, StringComparer.Ordinal);
-		if (files.Length > 0) scene.defaultLevelAsset = Asset(files[0]);
+		scene.defaultLevelAsset = LevelSceneBuilder.CampaignLevelAsset("level1");
 	}
 
 	// The overlay the community scenes show their messages in ("Level saved", connection problems, no levels found)

@@ -302,10 +302,13 @@ public static class LevelSceneBuilder
 		scene.gameController = p.gameController;
 		scene.elementPlacer = p.elementPlacer;
 		scene.toggleElementDrawerButton = p.toggleElementDrawerButton;
-		string levels = Path.Combine(Application.dataPath, "binary-resources", "levels");
-		string[] files = Directory.Exists(levels) ? Directory.GetFiles(levels, "*.bytes") : new string[0];
-		Array.Sort(files, StringComparer.Ordinal);
-		if (files.Length > 0) scene.defaultLevelAsset = Asset(files[0]);
+		scene.defaultLevelAsset = CampaignLevelAsset("level1");
+	}
+
+	// A campaign level file: the level scenes' default level when no level was handed on
+	public static TextAsset CampaignLevelAsset(string name)
+	{
+		return Asset(Path.Combine(Application.dataPath, "binary-resources", "levels", name + ".bytes"));
 	}
 
 	static Popup PopupObject(string name, Transform parent)

@@ -14,6 +14,8 @@ public static class Program
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--save") saveFolder = args[++i];
 			else if (args[i] == "--frames") frames = int.Parse(args[++i]);
+			// the community portal the world map would have chosen before entering the editor or a community level
+			else if (args[i] == "--portal") MultiplayerPortal.CurrentType = (MultiplayerPortal.PortalType)Enum.Parse(typeof(MultiplayerPortal.PortalType), args[++i]);
 			else scene = args[i];
 		}
 		Directory.CreateDirectory(saveFolder);

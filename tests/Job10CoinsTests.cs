@@ -11,9 +11,6 @@ public class Job10CoinsTests : GameTest
 	[Fact]
 	public void PacksGiveCoinsOnlyWhenPaidAndVideosOnlyWhenFinishedAndTheHudCounts()
 	{
-		// the stand-in store keeps the purchase handlers of earlier tests' games, which EngineHost.Reset dropped unannounced
-		StoreEvents.OnMarketPurchase = delegate {};
-		StoreEvents.OnMarketPurchaseCancelled = delegate {};
 		try {
 			Load("CampaignScene");
 			Player player = Player.Instance;

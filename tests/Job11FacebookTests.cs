@@ -48,7 +48,7 @@ public class Job11FacebookTests : ServerTest
 			Console.SetOut(console);
 			FB.LocalUser = savedUser;
 			FB.TestFriends.Remove(friend);
-			typeof(FB).GetProperty("IsLoggedIn").SetValue(null, false);
+			FB.LogOut();
 		}
 	}
 }

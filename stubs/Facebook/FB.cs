@@ -76,6 +76,11 @@ namespace Facebook.Unity
 			IsInitialized = true;
 		}
 
+		public static void LogOut()
+		{
+			IsLoggedIn = false;
+		}
+
 		// The local user accepts at once and grants every permission asked for.
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{

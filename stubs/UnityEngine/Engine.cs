@@ -411,9 +411,11 @@ namespace UnityEngine
 				if (behaviour.live && !behaviour.destroyed) SendTo(behaviour, "OnApplicationQuit");
 		}
 
-		// Every object gone without messages, time at zero, nothing queued or registered
+		// Every object gone (OnDisable, OnDestroy, as when the player quits), time at zero, nothing queued or registered
 		internal static void Reset()
 		{
+			foreach (GameObject gameObject in gameObjects.ToArray())
+				if (!gameObject.destroyed && gameObject.transform.parentTransform == null) DestroyNow(gameObject);
 			foreach (GameObject gameObject in gameObjects)
 			{
 				foreach (Component component in gameObject.components) component.destroyed = true;

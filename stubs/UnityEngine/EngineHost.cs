@@ -8,7 +8,7 @@ namespace UnityEngine
 	// copies made by Instantiate do. Registered resources survive scene loads.
 	public static partial class EngineHost
 	{
-		// Every object gone (without messages), time at zero, queued loads and registrations cleared
+		// Every object gone (with OnDisable and OnDestroy), time at zero, queued loads and registrations cleared
 		public static void Reset() { Engine.Reset(); }
 
 		public static void SetPaths(string dataPath, string persistentDataPath)
