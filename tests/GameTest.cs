@@ -70,4 +70,68 @@ public abstract class GameTest : IDisposable
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
+
+	protected static T Named<T>(string name)
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	protected static bool Showing(Component popup, string trigger = "Show")
+	{
+		return popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(trigger);
+	}
+
+	// The map loaded, once the player is registered with the server; the player's id
+	protected string LoadMapAndRegister()
+	{
+		Load("CampaignScene");
+		Until(() => Player.Instance.ExistsInBackend());
+		return Player.Instance.BackendId;
+	}
+
+	// A request to the server stand-in as another player or a look at its state (a POST when a form is given); its reply
+	protected static WWW ServerRequest(string path, WWWForm form = null)
+	{
+		WWW www = form == null ? new WWW(GameServerHost.DefaultUrl + path) : new WWW(GameServerHost.DefaultUrl + path, form);
+		SpinWait.SpinUntil(() => www.isDone);
+		return www;
+	}
+
+	// Its reply as JSON, not an error (posted when fields are given, name/value pairs)
+	protected static JSONObject Server(string path, params string[] fields)
+	{
+		WWWForm form = new WWWForm();
+		for (int i = 0; i < fields.Length; i += 2) form.AddField(fields[i], fields[i + 1]);
+		return Server(path, fields.Length > 0 ? form : null);
+	}
+
+	protected static JSONObject Server(string path, WWWForm form)
+	{
+		WWW www = ServerRequest(path, form);
+		Assert.True(www.error == null, path + ": " + www.error);
+		return new JSONObject(www.text);
+	}
+
+	protected static string NewPlayer()
+	{
+		return Server("/Player/CreateNew", "platform", "test")["id"].str;
+	}
+
+	// Uploads a level written by the game's Level code (an empty new one if none), as the given player; the level's id
+	protected static string UploadLevel(string playerId, MultiplayerPortal.PortalType portal, Level level = null)
+	{
+		if (level == null) {
+			level = new Level();
+			level.GenerateNewLocalIdentifier();
+		}
+		WWWForm form = new WWWForm();
+		form.AddField("playerId", playerId);
+		form.AddField("portalId", MultiplayerPortal.PortalFromType(portal).Id);
+		using (MemoryStream stream = new MemoryStream()) {
+			using (BinaryWriter writer = new BinaryWriter(stream)) level.ToBinaryWriter(writer);
+			form.AddBinaryData("file", stream.ToArray());
+		}
+		form.AddBinaryData("image", new Texture2D(4, 4).EncodeToPNG(), "image.png", "image/png");
+		return Server("/Level/Upload", form)["id"].str;
+	}
 }

@@ -1,6 +1,5 @@
 // Job 3, a campaign level: the drawer's elements placed, moved, turned, flipped and removed with touches, overlaps refused, the altar reached and rewarded, Reset and Fast-forward, attempts kept on leaving and restored for coins; and LevelTest, the level scenes tests' base.
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -59,16 +58,6 @@ public abstract class LevelTest : GameTest
 		return null;
 	}
 
-	protected static Button Named(string name)
-	{
-		return GameObject.Find(name).GetComponent<Button>();
-	}
-
-	protected static bool Showing(Component popup)
-	{
-		return popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Show");
-	}
-
 	// The altar reached by the ball: the physics engine's trigger and the altar's lift at its top
 	protected static void ReachAltar()
 	{
@@ -95,7 +84,7 @@ public class Job03CampaignLevelTests : LevelTest
 		Assert.Equal("0", available.text);
 		Collider2D ground = placer.GetAllLandscapeElements()[0].GetComponent<Collider2D>();
 		trampoline.SendMessage("OnTriggerEnter2D", ground);
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Solution, State);
 		trampoline.SendMessage("OnTriggerExit2D", ground);
 		Assert.True(GameController.Current.IsCurrentSolutionValid);
@@ -121,7 +110,7 @@ public class Job03CampaignLevelTests : LevelTest
 
 		// Play; the coin and the altar reached: the reward, saved progress and coins, the result posted and its score shown
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Play, State);
 		Assert.Equal((GameConfig.Instance.communityLevelBaseNumberOfTries - 1).ToString(), Find<PlayButtonRestriction>().RemainingAttemptsText.text);
 		Layout(ElementType.Collectable).SendMessage("OnTriggerEnter2D", Layout(ElementType.PlayerBall).GetComponent<Collider2D>());
@@ -132,12 +121,8 @@ public class Job03CampaignLevelTests : LevelTest
 		Assert.True(Showing(reward));
 		Until(() => reward.resultText.text.StartsWith("Your score"));
 		Until(() => reward.friendsTopScoresPanel.scoresText.text.StartsWith("You"));
-		WWWForm form = new WWWForm();
-		form.AddField("playerId", Player.Instance.BackendId);
-		form.AddField("levelCampaignIdentifier", "level1");
-		WWW scores = new WWW(GameServerHost.DefaultUrl + "/Player/FriendsTopScoresForLevel", form);
-		SpinWait.SpinUntil(() => scores.isDone);
-		Assert.Contains(new JSONObject(scores.text).list[0]["score"].n.ToString(), reward.resultText.text);
+		JSONObject scores = Server("/Player/FriendsTopScoresForLevel", "playerId", Player.Instance.BackendId, "levelCampaignIdentifier", "level1");
+		Assert.Contains(scores.list[0]["score"].n.ToString(), reward.resultText.text);
 
 		// saved: a restart on this device knows the level finished and the coin
 		Frames(90);
@@ -155,24 +140,24 @@ public class Job03CampaignLevelTests : LevelTest
 		Text attempts = Find<PlayButtonRestriction>().RemainingAttemptsText;
 		Assert.Equal("1", attempts.text);
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named("Play button"));
-		Press(Named("Reset button"));
+		Press(Named<Button>("Play button"));
+		Press(Named<Button>("Reset button"));
 		Assert.Equal(GameController.GameState.Solution, State);
 		Assert.Equal("0", attempts.text);
 
 		// Play now opens the popup; restoring needs coins: too few open Get More Coins
 		NoMoreAttemptsPopup popup = Find<NoMoreAttemptsPopup>();
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Solution, State);
 		Assert.True(Showing(popup));
-		Press(Named("Restore for coins"));
+		Press(Named<Button>("Restore for coins"));
 		Assert.True(Showing(GetMoreCoins.Instance));
 		Assert.Equal("0", attempts.text);
 		Player.Instance.Reward(PlayerReward.WithGems(10, PlayerReward.Origin.Unknown));
-		Press(Named("Restore for coins"));
+		Press(Named<Button>("Restore for coins"));
 		Assert.Equal(0u, Player.Instance.CurrentAmountGems());
 		Assert.Equal(GameConfig.Instance.communityLevelBaseNumberOfTries.ToString(), attempts.text);
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Play, State);
 	}
 
@@ -181,19 +166,19 @@ public class Job03CampaignLevelTests : LevelTest
 	{
 		Level level = EnterLevel("level1");
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Rigidbody2D ball = Layout(ElementType.PlayerBall).GetComponent<Rigidbody2D>();
 		Assert.False(ball.isKinematic);
 		ball.position = new Vector2(3f, -4f); // where the physics engine took it
 		Find<FastForwardButton>().FastForwardWhilePointerDown(); // the button held down
 		Assert.Equal(2f, Time.timeScale);
-		Press(Named("Reset button"));
+		Press(Named<Button>("Reset button"));
 		Assert.Equal(new Vector2(-6f, 4f), ball.position);
 		Assert.True(ball.isKinematic);
 		Assert.Equal(1f, Time.timeScale);
 
 		// the exit popup's yes: back on the map, the attempt spent is remembered
-		Press(Named("Exit level button"));
+		Press(Named<Button>("Exit level button"));
 		Press(GenericPopup.Instance.ConfirmButton);
 		Until(() => Application.loadedLevelName == "CampaignScene");
 		int left = GameConfig.Instance.communityLevelBaseNumberOfTries - 1;

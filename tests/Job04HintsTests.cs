@@ -1,6 +1,7 @@
 // Job 4, hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using Xunit;
 
 public class Job04HintsTests : LevelTest
@@ -14,37 +15,37 @@ public class Job04HintsTests : LevelTest
 
 		// free while fewer than two hints were used (WantHintScreen); each hint places the next solution element
 		for (int hint = 1; hint <= 2; hint++) {
-			Press(Named("Hint button"));
+			Press(Named<Button>("Hint button"));
 			Assert.True(Showing(screen));
 			Assert.True(screen.wantHintForFreeButton.gameObject.activeSelf);
 			Assert.False(screen.wantHintWithGemsButton.gameObject.activeSelf);
-			Press(Named("Hint for free"));
+			Press(Named<Button>("Hint for free"));
 			Frames(2);
 			Assert.Equal(hint, placer.GetNumSolutionElements());
 			Assert.Equal(hint, Player.Instance.NumberOfHintsUsed());
 		}
 
 		// then for coins: too few coins open Get More Coins; no ad ready, no video option
-		Press(Named("Hint button"));
+		Press(Named<Button>("Hint button"));
 		Assert.False(screen.wantHintForFreeButton.gameObject.activeSelf);
 		Assert.True(screen.wantHintWithGemsButton.gameObject.activeSelf);
 		Assert.False(screen.wantHintWithVideoAdButton.gameObject.activeSelf);
 		Assert.Equal(GameConfig.Instance.gemsRequiredToPlaceHint.ToString(), screen.wantHintWithGemsButton.gemsAmount.text);
-		Press(Named("Hint for coins"));
+		Press(Named<Button>("Hint for coins"));
 		Assert.True(Showing(GetMoreCoins.Instance));
 		Assert.Equal(2, placer.GetNumSolutionElements());
 
 		// with an ad ready the video is offered too; enough coins buy the hint
 		try {
 			Advertisement.SetTestResult(true, ShowResult.Finished);
-			Press(Named("Hint button"));
+			Press(Named<Button>("Hint button"));
 			Assert.True(screen.wantHintWithVideoAdButton.gameObject.activeSelf);
 		}
 		finally {
 			Advertisement.SetTestResult(false, ShowResult.Failed);
 		}
 		Player.Instance.Reward(PlayerReward.WithGems(15, PlayerReward.Origin.Unknown));
-		Press(Named("Hint for coins"));
+		Press(Named<Button>("Hint for coins"));
 		Frames(2);
 		Assert.Equal(3, placer.GetNumSolutionElements());
 		Assert.Equal(5u, Player.Instance.CurrentAmountGems());

@@ -1,5 +1,6 @@
 // Job 5, elements in play: each element's script reacting to the collision and trigger messages the physics engine sends it.
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Job05ElementsTests : LevelTest
@@ -17,7 +18,7 @@ public class Job05ElementsTests : LevelTest
 		for (int i = 0; i < elements.Length; i++) placed[i] = placer.PlaceLayoutElement(elements[i].type, new Vector2(elements[i].x, elements[i].y), false);
 		Frames(2);
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Play, State);
 		ball = Layout(ElementType.PlayerBall).GetComponent<Rigidbody2D>();
 		ballCollider = ball.GetComponent<Collider2D>();

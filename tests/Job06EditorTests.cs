@@ -1,7 +1,6 @@
 // Job 6, the level editor: a template level edited with the portal's palette, saved, loaded, test-played, validated, its coins placed, elements hidden and uploaded; and CommunityTest, the community scenes tests' base.
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,21 +8,6 @@ using Xunit;
 
 public abstract class CommunityTest : LevelTest
 {
-	// A request to the server stand-in as another player or a look at its state (a POST when a form is given); its reply
-	protected static WWW Request(string path, WWWForm form = null)
-	{
-		WWW www = form == null ? new WWW(GameServerHost.DefaultUrl + path) : new WWW(GameServerHost.DefaultUrl + path, form);
-		SpinWait.SpinUntil(() => www.isDone);
-		return www;
-	}
-
-	protected static JSONObject Json(string path, WWWForm form = null)
-	{
-		WWW www = Request(path, form);
-		Assert.True(www.error == null, path + ": " + www.error);
-		return new JSONObject(www.text);
-	}
-
 	protected static Level LevelFile(string name)
 	{
 		return Level.FromPath(Path.Combine(Root, "Assets", "binary-resources", name + ".bytes"));
@@ -61,7 +45,7 @@ public class Job06EditorTests : CommunityTest
 		Load("CommunityLevelCreateScene");
 		Until(() => Player.Instance.ExistsInBackend());
 		CommunityLevelCreateScene scene = Find<CommunityLevelCreateScene>();
-		Press(Named("New level from template"));
+		Press(Named<Button>("New level from template"));
 		Until(() => Find<CommunityLevelCreateScene>() != scene && State == GameController.GameState.Create);
 		ElementPlacer placer = Find<ElementPlacer>();
 		LevelManager levels = Find<LevelManager>();
@@ -74,22 +58,22 @@ public class Job06EditorTests : CommunityTest
 		Text validation = Find<LevelValidator>().messageText;
 		TestPlay(1f);
 		Assert.Equal("Your level is too simple!", validation.text);
-		Press(Named("Return to editing"));
+		Press(Named<Button>("Return to editing"));
 		TestPlay(3.5f);
 		Assert.Equal(3, placer.GetAllLayoutElementsOfTypes(new[] { ElementType.Collectable }).Length);
 		Assert.Equal("Need at least 5 more elements in the level", validation.text);
-		Press(Named("Return to editing"));
+		Press(Named<Button>("Return to editing"));
 		Assert.Equal(2, placer.GetNumLayoutElements());
 
 		// five pillars from the palette; saved with its picture; a sixth is dropped by loading the saved level
 		foreach (Vector2 at in new[] { new Vector2(-2f, 3f), new Vector2(1f, 3f), new Vector2(4f, 3f), new Vector2(-2f, 0f), new Vector2(1f, 0f) })
 			Assert.InRange(((Vector2)PlaceFromPalette(ElementType.Pillar2x2, at).transform.position - at).magnitude, 0f, 0.2f); // snapped to the grid
-		Press(Named("Save level"));
+		Press(Named<Button>("Save level"));
 		Assert.Equal("Level saved", Message);
 		Assert.Equal(7, Level.FromPath(file).layoutElements.Length);
 		Assert.True(File.Exists(Path.ChangeExtension(file, "png")));
 		PlaceFromPalette(ElementType.Bumper, new Vector2(4f, 0f));
-		Press(Named("Load level"));
+		Press(Named<Button>("Load level"));
 		Press(Find<LevelSelectionGrid>().grid.GetChild(0).GetComponent<Button>());
 		Frames(1);
 		Assert.Equal(7, placer.GetNumLayoutElements());
@@ -104,11 +88,11 @@ public class Job06EditorTests : CommunityTest
 		Assert.Equal("Upload your level!", validation.text);
 
 		// uploaded: the local file gives way to the live level (hidden pillar as its solution, the coins in), then back to the map
-		Press(Named("Upload level"));
+		Press(Named<Button>("Upload level"));
 		Until(() => !File.Exists(file));
-		JSONObject mine = Json("/Player/CreatedLevelsInPortal?portalId=3&playerId=" + Player.Instance.BackendId);
+		JSONObject mine = Server("/Player/CreatedLevelsInPortal?portalId=3&playerId=" + Player.Instance.BackendId);
 		Assert.Equal(levels.CurrentLevel.backendIdentifier, mine.list.Single()["id"].str);
-		Level live = Level.FromBinayReader(new BinaryReader(new MemoryStream(Request("/files/" + mine.list[0]["id"].str + ".bytes").bytes)));
+		Level live = Level.FromBinayReader(new BinaryReader(new MemoryStream(ServerRequest("/files/" + mine.list[0]["id"].str + ".bytes").bytes)));
 		Assert.Equal(ElementType.Pillar2x2, live.solutionElements[0].GetElementType());
 		Assert.Equal(3, Count(live.layoutElements, ElementType.Collectable));
 		Assert.Equal(GameController.GameState.Create, State);
@@ -132,12 +116,12 @@ public class Job06EditorTests : CommunityTest
 		// a valid level saved, then uploaded by a player the server does not know: refused, the level stays on the device
 		Until(() => Player.Instance.ExistsInBackend());
 		for (int i = 0; i < 5; i++) PlaceFromPalette(ElementType.Cannon, new Vector2(-3f + 2.5f * i, 1f));
-		Press(Named("Save level"));
+		Press(Named<Button>("Save level"));
 		TestPlay(3.5f);
 		Touch(new Vector2(-3f, 1f), TouchPhase.Began);
 		Touch(new Vector2(-3f, 1f), TouchPhase.Ended);
 		Player.Instance.DEBUG_SwitchBackendIdentifier("000000000000000000000000");
-		Press(Named("Upload level"));
+		Press(Named<Button>("Upload level"));
 		Until(() => State == GameController.GameState.Create);
 		Assert.StartsWith("We are having trouble connecting", Message);
 		Assert.True(File.Exists(Find<LevelManager>().CurrentLevel.localPath));
@@ -163,7 +147,7 @@ public class Job06EditorTests : CommunityTest
 	// Play pressed; the physics engine's part: the ball moves for a while, then comes to rest in the altar, whose lift reaches its top
 	static void TestPlay(float seconds)
 	{
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Play, State);
 		Transform ball = Layout(ElementType.PlayerBall).transform;
 		for (float time = 0f; time < seconds; time += 0.1f) {

@@ -1,65 +1,17 @@
-// Job 7, the community panel on the world map; and ServerTest, the server calls the community tests make as other players (or to check the server).
+// Job 7, the community panel on the world map.
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public abstract class ServerTest : GameTest
-{
-	// A request to the server stand-in (a POST when fields are given, name/value pairs); its reply as JSON
-	protected static JSONObject Call(string path, params string[] fields)
-	{
-		WWWForm form = new WWWForm();
-		for (int i = 0; i < fields.Length; i += 2) form.AddField(fields[i], fields[i + 1]);
-		return Call(path, fields.Length > 0 ? form : null);
-	}
-
-	protected static JSONObject Call(string path, WWWForm form)
-	{
-		WWW www = form == null ? new WWW(GameServerHost.DefaultUrl + path) : new WWW(GameServerHost.DefaultUrl + path, form);
-		SpinWait.SpinUntil(() => www.isDone);
-		Assert.True(www.error == null, path + ": " + www.error);
-		return new JSONObject(www.text);
-	}
-
-	protected static string NewPlayer()
-	{
-		return Call("/Player/CreateNew", "platform", "test")["id"].str;
-	}
-
-	// Uploads a level file written by the game's Level code, as the given player; the level's id
-	protected static string UploadLevel(string playerId, MultiplayerPortal.PortalType portal)
-	{
-		Level level = new Level();
-		level.GenerateNewLocalIdentifier();
-		WWWForm form = new WWWForm();
-		form.AddField("playerId", playerId);
-		form.AddField("portalId", MultiplayerPortal.PortalFromType(portal).Id);
-		using (MemoryStream stream = new MemoryStream()) {
-			using (BinaryWriter writer = new BinaryWriter(stream)) level.ToBinaryWriter(writer);
-			form.AddBinaryData("file", stream.ToArray());
-		}
-		form.AddBinaryData("image", new Texture2D(4, 4).EncodeToPNG(), "image.png", "image/png");
-		return Call("/Level/Upload", form)["id"].str;
-	}
-
-	protected string LoadMapAsNewPlayer()
-	{
-		Load("CampaignScene");
-		Until(() => Player.Instance.ExistsInBackend());
-		return Player.Instance.BackendId;
-	}
-}
-
-public class Job07CommunityPanelTests : ServerTest
+public class Job07CommunityPanelTests : GameTest
 {
 	[Fact]
 	public void PanelListsMyLevelsCollectsLikesOnceDeletesUnlocksSlotsAndPlaysOrCreates()
 	{
-		string me = LoadMapAsNewPlayer();
+		string me = LoadMapAndRegister();
 		Player player = Player.Instance;
 		// levels 1 and 2 finished: the map shows the first two portals (ranks 1 and 2)
 		foreach (string level in new[] { "level1", "level2" })
@@ -68,8 +20,8 @@ public class Job07CommunityPanelTests : ServerTest
 		MultiplayerPortal first = MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.First);
 		// a level of mine on the server, liked and played once by someone else, and one still on this device
 		string live = UploadLevel(me, MultiplayerPortal.PortalType.First), other = NewPlayer();
-		Call("/Level/Like", "playerId", other, "levelId", live);
-		Call("/Level/AddResult", "playerId", other, "levelId", live, "secondsTook", "5", "numTries", "1", "secondsInPlayMode", "2",
+		Server("/Level/Like", "playerId", other, "levelId", live);
+		Server("/Level/AddResult", "playerId", other, "levelId", live, "secondsTook", "5", "numTries", "1", "secondsInPlayMode", "2",
 			"numElementsUsed", "1", "numHintsUsed", "0", "maxElementsToUse", "1", "solved", "0");
 		Level local = new Level();
 		local.GenerateNewLocalIdentifier();
@@ -120,7 +72,7 @@ public class Job07CommunityPanelTests : ServerTest
 		rows()[0].GetComponent<Toggle>().isOn = true;
 		Press(panel.deleteLevelButton.GetComponent<Button>());
 		Until(() => rows().Length == 0);
-		Assert.Equal(0, Call("/Player/CreatedLevelsInPortal?playerId=" + me + "&portalId=" + first.Id).list.Count);
+		Assert.Empty(Server("/Player/CreatedLevelsInPortal?playerId=" + me + "&portalId=" + first.Id).list);
 
 		// play a random level of the portal made by someone else
 		UploadLevel(other, MultiplayerPortal.PortalType.First);

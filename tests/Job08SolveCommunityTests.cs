@@ -1,5 +1,4 @@
 // Job 8, solving community levels: another player's random level of the portal solved (result posted, coins for its coins), liked or disliked, the next one paid for; no level left shows the message; a failed download.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,12 +10,10 @@ public class Job08SolveCommunityTests : CommunityTest
 	public void AnotherPlayersRandomLevelsAreSolvedRatedAndPaidForUntilNoneIsLeft()
 	{
 		// another player's two levels in the third portal (which the other tests leave empty)
-		string other = Json("/Player/CreateNew", Form("platform", "test"))["id"].str;
-		string[] theirs = { Upload(other, "levels/level2"), Upload(other, "levels/level4") };
-		Load("CampaignScene");
-		Until(() => Player.Instance.ExistsInBackend());
-		string me = Player.Instance.BackendId;
-		Assert.Equal(theirs.OrderBy(id => id), Json("/Level/Random?portalId=4&playerId=" + me).list.Select(l => l["id"].str).OrderBy(id => id));
+		string other = NewPlayer();
+		string[] theirs = { UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level2")), UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level4")) };
+		string me = LoadMapAndRegister();
+		Assert.Equal(theirs.OrderBy(id => id), Server("/Level/Random?portalId=4&playerId=" + me).list.Select(l => l["id"].str).OrderBy(id => id));
 		Player.Instance.Reward(PlayerReward.WithGems(5, PlayerReward.Origin.Unknown));
 
 		// the portal's panel plays a random level: one of theirs, solved with its two coins picked up
@@ -24,21 +21,21 @@ public class Job08SolveCommunityTests : CommunityTest
 		Press(Find<WorldPanel>().GetComponentsInChildren<Button>().First(b => b.name == "Play Random Level"));
 		string first = Solve(other);
 		Assert.Equal(7u, Player.Instance.CurrentAmountGems());
-		Until(() => Json("/Level/" + first)["timesPlayed"].n == 1);
-		Press(Named("Like"));
-		Until(() => Json("/Level/" + first)["likes"].n == 1);
+		Until(() => Server("/Level/" + first)["timesPlayed"].n == 1);
+		Press(Named<Button>("Like"));
+		Until(() => Server("/Level/" + first)["likes"].n == 1);
 
 		// the next level costs a coin: the other one, disliked, solved
-		Press(Named("Next level"));
+		Press(Named<Button>("Next level"));
 		string second = Solve(other);
 		Assert.NotEqual(first, second);
 		Assert.Equal(8u, Player.Instance.CurrentAmountGems());
-		Press(Named("Dislike"));
-		Until(() => Json("/Level/" + second)["dislikes"].n == 1);
-		Assert.Equal(0f, Json("/Level/" + second)["likes"].n);
+		Press(Named<Button>("Dislike"));
+		Until(() => Server("/Level/" + second)["dislikes"].n == 1);
+		Assert.Equal(0f, Server("/Level/" + second)["likes"].n);
 
 		// both solved: the next coin finds none left
-		Press(Named("Next level"));
+		Press(Named<Button>("Next level"));
 		Until(() => Message == "No levels were found");
 		Assert.Equal(7u, Player.Instance.CurrentAmountGems());
 		Assert.Equal(second, Find<LevelManager>().CurrentLevel.backendIdentifier);
@@ -47,8 +44,7 @@ public class Job08SolveCommunityTests : CommunityTest
 	[Fact]
 	public void AnUnknownLevelIdFailsToDownloadAndTheMapStays()
 	{
-		Load("CampaignScene");
-		Until(() => Player.Instance.ExistsInBackend());
+		LoadMapAndRegister();
 		PlayLevelWithIDButton byId = Find<PlayLevelWithIDButton>();
 		Press(byId.GetComponent<Button>());
 		byId.inputField.onEndEdit.Invoke("000000000000000000000000");
@@ -70,31 +66,11 @@ public class Job08SolveCommunityTests : CommunityTest
 		Assert.Equal(createdBy, level.createdByPlayerId);
 		foreach (ElementState element in level.solutionElements.GetElementsState())
 			PlaceFromDrawer(element.GetElementType(), element.GetWorldPosition());
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Collider2D ball = Layout(ElementType.PlayerBall).GetComponent<Collider2D>();
 		foreach (GameObject coin in Find<ElementPlacer>().GetAllLayoutElementsOfTypes(new[] { ElementType.Collectable }))
 			coin.SendMessage("OnTriggerEnter2D", ball);
 		ReachAltar();
 		return level.backendIdentifier;
-	}
-
-	static WWWForm Form(string key, string value)
-	{
-		WWWForm form = new WWWForm();
-		form.AddField(key, value);
-		return form;
-	}
-
-	// A level file of the game's own (read and written by its Level code) uploaded by a player to the third portal; its id
-	static string Upload(string playerId, string levelFile)
-	{
-		WWWForm form = Form("playerId", playerId);
-		form.AddField("portalId", MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.Third).Id);
-		using (MemoryStream stream = new MemoryStream()) {
-			using (BinaryWriter writer = new BinaryWriter(stream)) LevelFile(levelFile).ToBinaryWriter(writer);
-			form.AddBinaryData("file", stream.ToArray());
-		}
-		form.AddBinaryData("image", new Texture2D(4, 4).EncodeToPNG(), "image.png", "image/png");
-		return Json("/Level/Upload", form)["id"].str;
 	}
 }

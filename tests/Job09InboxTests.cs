@@ -43,6 +43,19 @@ public class Job09InboxTests : MapTest
 		Message daily = Find<MessageService>().Messages.First();
 		Assert.Equal("Daily Reward", daily.Title);
 		Assert.Equal(2 * GameConfig.Instance.gemsDailyReward, daily.Action.ValueUInt);
+
+		// a message's "play a level" action: another player's level opened in the solve scene
+		string level = UploadLevel(NewPlayer(), MultiplayerPortal.PortalType.First);
+		Find<MessageService>().AddMessage(Message.FromJSONObject(new JSONObject("{\"id\":\"play\",\"title\":\"Try this\",\"body\":\"A level for you.\","
+			+ "\"createdAt\":\"2020-01-01T00:00:00Z\",\"actionPath\":\"PlayLevel/" + level + "\",\"actionLabel\":\"Play\"}")));
+		Press(Named<Button>("Inbox"));
+		Find<MessageInboxPanel>().messagesList.GetComponentsInChildren<MessageInboxEntry>().Single(e => e.TitleText.text == "Try this").GetComponent<Toggle>().isOn = true;
+		detail = Find<MessageInboxDetail>();
+		Assert.Equal("A level for you.", detail.bodyText.text);
+		Assert.Equal("Play", detail.actionButton.ButtonText.text);
+		Press(detail.actionButton.GetComponent<Button>());
+		Until(() => Application.loadedLevelName == "CommunityLevelSolveScene" && Find<LevelManager>().CurrentLevel != null);
+		Assert.Equal(level, Find<LevelManager>().CurrentLevel.backendIdentifier);
 	}
 
 	// The player's file holds the last session's date as DateTime.ToBinary(); the clock can't be set, so the date is moved

@@ -5,7 +5,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-public class Job11FacebookTests : ServerTest
+public class Job11FacebookTests : GameTest
 {
 	[Fact]
 	public void LoginRewardsOnceSyncsTheFacebookIdAndSendsInvites()
@@ -16,12 +16,12 @@ public class Job11FacebookTests : ServerTest
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		try {
-			string me = LoadMapAsNewPlayer();
+			string me = LoadMapAndRegister();
 			Player player = Player.Instance;
 			player.LoginWithFacebook();
 			Until(() => player.IsLoggedInWithFacebook());
 			Assert.Equal(GameConfig.Instance.gemsRewardOnFacebookLogin, player.CurrentAmountGems());
-			Assert.Equal(FB.LocalUser.Id, Call("/Player/WithID", "playerId", me)["FBUserId"].str);
+			Assert.Equal(FB.LocalUser.Id, Server("/Player/WithID", "playerId", me)["FBUserId"].str);
 
 			// logging in again syncs again but rewards nothing
 			bool synced = false;

@@ -10,8 +10,8 @@ public class Job12BackendSyncTests : MapTest
 		string id = LoadMapAndRegister();
 		Frames(400); // the sync loop runs once the player exists
 		Player.Instance.FinishedCampaignLevel(Named<WorldMapSPLevelMark>("level1").Level, 2);
-		Until(() => { Frames(60); JSONObject player = ServerPlayer(id); return player["numGems"] != null && player["numGems"].n == 2; }, 30);
-		Assert.Equal("level1", ServerPlayer(id)["lastCompletedLevelName"].str);
+		Until(() => { Frames(60); JSONObject player = Server("/Player/WithID", "playerId", id); return player["numGems"] != null && player["numGems"].n == 2; }, 30);
+		Assert.Equal("level1", Server("/Player/WithID", "playerId", id)["lastCompletedLevelName"].str);
 		string udid = Singleton<AppSalesSDK>.Instance.GetOpenUDID();
 		Until(() => Player.Instance.AcknowledgedOpenUDID == udid);
 

@@ -36,7 +36,7 @@ public class Job14CameraTests : LevelTest
 		// zoomed in, Play fits the level again
 		Wheel(1f, 20);
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named("Play button"));
+		Press(Named<Button>("Play button"));
 		Until(() => Mathf.Abs(camera.orthographicSize - 8f) < 0.01f);
 
 		// a screenshot of the level is a PNG; the camera and the solution come back as they were

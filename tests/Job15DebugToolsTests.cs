@@ -4,12 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job15DebugToolsTests : ServerTest
+public class Job15DebugToolsTests : GameTest
 {
 	[Fact]
 	public void SwitchedPlayerGetsSolvedLevelsResetAndPlaysALevelById()
 	{
-		LoadMapAsNewPlayer();
+		LoadMapAndRegister();
 		string creator = NewPlayer(), other = NewPlayer();
 		string level = UploadLevel(creator, MultiplayerPortal.PortalType.First);
 
@@ -18,9 +18,9 @@ public class Job15DebugToolsTests : ServerTest
 		Assert.Equal(other, Player.Instance.BackendId);
 
 		// the other player solved the level, so it is no longer offered; the reset (sent as the switched player) offers it again
-		Call("/Level/AddResult", "playerId", other, "levelId", level, "secondsTook", "5", "numTries", "1", "secondsInPlayMode", "2",
+		Server("/Level/AddResult", "playerId", other, "levelId", level, "secondsTook", "5", "numTries", "1", "secondsInPlayMode", "2",
 			"numElementsUsed", "1", "numHintsUsed", "0", "maxElementsToUse", "1", "solved", "1");
-		System.Func<bool> offered = () => Call("/Level/Random?portalId=2&playerId=" + other).list.Any(l => l["id"].str == level);
+		System.Func<bool> offered = () => Server("/Level/Random?portalId=2&playerId=" + other).list.Any(l => l["id"].str == level);
 		Assert.False(offered());
 		Press(Find<PlayerCommunityProgressReset>().GetComponentsInChildren<Button>().First(b => b.name == "Reset Solved Levels"));
 		Until(offered);
