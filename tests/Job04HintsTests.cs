@@ -9,7 +9,8 @@ public class Job04HintsTests : LevelTest
 	[Fact]
 	public void HintsAreFreeFirstThenCostCoinsOrAVideo()
 	{
-		EnterLevel("level4"); // three solution elements: three hints
+		// level 4's three solution elements and one more: four hints
+		EnterLevel("level4", level => level.solutionElements.GetElementsState().Add(level.solutionElements[0]));
 		ElementPlacer placer = Find<ElementPlacer>();
 		WantHintScreen screen = Find<WantHintScreen>();
 
@@ -35,20 +36,26 @@ public class Job04HintsTests : LevelTest
 		Assert.True(Showing(GetMoreCoins.Instance));
 		Assert.Equal(2, placer.GetNumSolutionElements());
 
-		// with an ad ready the video is offered too; enough coins buy the hint
+		// with an ad ready the video is offered too, and a watched video gives the hint
 		try {
 			Advertisement.SetTestResult(true, ShowResult.Finished);
 			Press(Named<Button>("Hint button"));
 			Assert.True(screen.wantHintWithVideoAdButton.gameObject.activeSelf);
+			Press(Named<Button>("Hint for a video"));
+			Frames(2);
+			Assert.Equal(3, placer.GetNumSolutionElements());
 		}
 		finally {
 			Advertisement.SetTestResult(false, ShowResult.Failed);
 		}
+
+		// enough coins buy the hint
 		Player.Instance.Reward(PlayerReward.WithGems(15, PlayerReward.Origin.Unknown));
+		Press(Named<Button>("Hint button"));
 		Press(Named<Button>("Hint for coins"));
 		Frames(2);
-		Assert.Equal(3, placer.GetNumSolutionElements());
+		Assert.Equal(4, placer.GetNumSolutionElements());
 		Assert.Equal(5u, Player.Instance.CurrentAmountGems());
-		Assert.Equal(3, Player.Instance.NumberOfHintsUsed());
+		Assert.Equal(4, Player.Instance.NumberOfHintsUsed());
 	}
 }
