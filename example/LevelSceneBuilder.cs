@@ -298,6 +298,9 @@ public static class LevelSceneBuilder
 		LevelSceneParts p = BuildLevelScene();
 		AddSolveParts(p);
 		AddCampaignRewardScreen(p);
+		CloneLevelButton clone = Button("Clone level", p.solutionCanvas).gameObject.AddComponent<CloneLevelButton>();
+		clone.button = clone.GetComponent<Button>();
+		clone.levelManager = p.levelManager;
 		CampaignLevelScene scene = Add<CampaignLevelScene>("Campaign level scene", null);
 		scene.gameController = p.gameController;
 		scene.elementPlacer = p.elementPlacer;

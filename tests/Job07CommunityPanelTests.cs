@@ -1,4 +1,4 @@
-// Job 7, the community panel on the world map.
+// Job 7, the community panel on the world map, and a campaign level cloned into the editor.
 using System;
 using System.IO;
 using System.Linq;
@@ -91,5 +91,23 @@ public class Job07CommunityPanelTests : GameTest
 	static Button ButtonNamed(Component root, string name)
 	{
 		return root.GetComponentsInChildren<Button>().First(b => b.name == name);
+	}
+
+	[Fact]
+	public void ACampaignLevelIsClonedIntoTheEditor()
+	{
+		LoadMapAndRegister();
+		Press(Named<Button>("level1"));
+		Until(() => Application.loadedLevelName == "CampaignLevelScene" && Find<LevelManager>().CurrentLevel != null);
+		int layout = Find<ElementPlacer>().GetNumLayoutElements();
+		Press(Named<Button>("Clone level"));
+		Until(() => Application.loadedLevelName == "CommunityLevelCreateScene" && Find<LevelManager>().CurrentLevel != null);
+
+		// a level of the internal portal (every element), no longer the campaign's, saved among the internal portal's levels
+		Level clone = Find<LevelManager>().CurrentLevel;
+		Assert.Equal(MultiplayerPortal.PortalType.Internal, MultiplayerPortal.CurrentType);
+		Assert.Equal("", clone.campaignIdentifier);
+		Assert.Equal(Path.Combine(SaveFolder, "CommunityLevels", "1"), Path.GetDirectoryName(Path.GetFullPath(clone.localPath)));
+		Assert.Equal(layout, Find<ElementPlacer>().GetNumLayoutElements());
 	}
 }
