@@ -1,4 +1,6 @@
-// Job 2, the world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level.
+// Job 2, the world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level, friends' progress pins.
+using System;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -43,5 +45,29 @@ public class Job02WorldMapTests : MapTest
 		Press(Mark("level2").markButton);
 		Until(() => Application.loadedLevelName == "CampaignLevelScene");
 		Assert.Equal("level2", ApplicationManager.Instance.LastSceneTransition.Level.campaignIdentifier);
+	}
+
+	[Fact]
+	public void AFacebookFriendsLastCompletedLevelCarriesTheirPin()
+	{
+		// a friend who plays, known to the server with their Facebook id and progress
+		LocalFacebookUser savedUser = FB.LocalUser, friend = new LocalFacebookUser("3" + DateTime.Now.Ticks, "Friend", "friend@localhost");
+		string friendId = NewPlayer();
+		Server("/Player/SyncWithFacebook", "playerId", friendId, "FBUserId", friend.Id, "FBUserName", friend.Name, "fbFriendsUserIds", "[]", "email", friend.Email);
+		Server("/Player/UpdateProgress", "playerId", friendId, "numGems", "0", "lastCompletedLevelName", "level2");
+		FB.LocalUser = new LocalFacebookUser("1" + DateTime.Now.Ticks, "Me", "me@localhost");
+		FB.TestFriends.Add(friend);
+		try {
+			LoadMapAndRegister();
+			Assert.Null(Mark("level2").GetComponentInChildren<FriendProgressMapMark>());
+			Player.Instance.LoginWithFacebook();
+			Until(() => Mark("level2").GetComponentInChildren<FriendProgressMapMark>() != null);
+			Assert.Null(Mark("level1").GetComponentInChildren<FriendProgressMapMark>());
+		}
+		finally {
+			FB.LocalUser = savedUser;
+			FB.TestFriends.Remove(friend);
+			FB.LogOut();
+		}
 	}
 }
