@@ -30,14 +30,19 @@ public class Job02WorldMapTests : MapTest
 
 		Player.Instance.FinishedCampaignLevel(Mark("level2").Level, 1);
 		Player.Instance.FinishedCampaignLevel(Mark("level3").Level, 1);
+		// a replay pays only the coins above the level's best
+		Player.Instance.FinishedCampaignLevel(Mark("level1").Level, 1);
+		Assert.Equal(3u, Player.Instance.CurrentAmountGems());
+		Player.Instance.FinishedCampaignLevel(Mark("level1").Level, 2);
+		Assert.Equal(4u, Player.Instance.CurrentAmountGems());
 		Frames(70); // saved to disk; the game started again shows the same map
 		Restart();
-		Assert.Equal("3", Find<CollectedGems>().numberOfGemsText.text);
+		Assert.Equal("4", Find<CollectedGems>().numberOfGemsText.text);
 		// level 4 needs 5 coins: its mark carries the lock, and pressing it offers coins instead of the level
 		Assert.Same(Mark("level4").transform, Find<MarkLocked>().transform.parent);
 		Assert.Equal("5", Find<MarkLocked>().numberOfGemsNeededText.text);
 		Press(Mark("level4").markButton);
-		Assert.Equal("2", GetMoreCoins.Instance.amountNeededText.text);
+		Assert.Equal("1", GetMoreCoins.Instance.amountNeededText.text);
 		Assert.True(Showing(GetMoreCoins.Instance));
 		Frames(5);
 		Assert.Equal("CampaignScene", Application.loadedLevelName);
