@@ -128,9 +128,4 @@ public static class CampaignSceneBuilder
 		Button("Close", inbox.transform, inbox.GetComponent<Popup>().Hide);
 		return inbox;
 	}
-
-	static AudioClip Clip(string name, int seconds)
-	{
-		return AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
-	}
 }

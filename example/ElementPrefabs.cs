@@ -313,9 +313,4 @@ public static class ElementPrefabs
 	{
 		return Sprite.Create(null, new Rect(0f, 0f, w * 100f, h * 100f), new Vector2(0.5f, 0.5f), 100f);
 	}
-
-	static AudioClip Clip(string name)
-	{
-		return AudioClip.Create(name, 8820, 1, 44100, false);
-	}
 }

@@ -326,11 +326,6 @@ public static class LevelSceneBuilder
 		return gameObject.GetComponent<AudioSource>() ?? gameObject.AddComponent<AudioSource>();
 	}
 
-	static AudioClip Clip(string name, float seconds = 0.2f)
-	{
-		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
-	}
-
 	static Sprite MarkSprite(string name)
 	{
 		Sprite sprite = Sprite.Create(null, new Rect(0f, 0f, 64f, 64f), new Vector2(0.5f, 0.5f));

@@ -58,6 +58,12 @@ public static class SceneKit
 		return Node(name, holder.transform, components);
 	}
 
+	// A silent sound of the given length (no sound is played here)
+	public static AudioClip Clip(string name, float seconds = 0.2f)
+	{
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+	}
+
 	public static TextAsset Asset(string path)
 	{
 		TextAsset asset = new TextAsset(System.IO.File.ReadAllBytes(path));

@@ -4,9 +4,6 @@ using UnityEngine;
 // What the device tells about itself: region, language, platform and push token.
 public static class DeviceUtils {
 
-	// Set once the player was asked for push permissions
-	public static bool AskedForPushPermissions { get; private set; }
-
 	public static string CountryCode() {
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		if (string.IsNullOrEmpty(culture.Name)) {
@@ -35,8 +32,8 @@ public static class DeviceUtils {
 		}
 	}
 
+	// There is no push service in this build: nothing to ask the system for
 	public static void AskForPushPermissions() {
-		AskedForPushPermissions = true;
 	}
 
 	// The push service hands the token over once the player allowed notifications;

@@ -19,9 +19,27 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		GameServerHost.EnsureStarted(Path.Combine(Root, "tests", "server-start.json"));
-		EngineHost.Reset();
 		Directory.CreateDirectory(SaveFolder);
+		StartGame();
+	}
+
+	// Every object gone, the paths, prefabs and scenes registered anew
+	void StartGame()
+	{
+		EngineHost.Reset();
 		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder);
+	}
+
+	// The game quit and started again on the same device (save folder): every object gone, the map loaded afresh
+	protected void Restart()
+	{
+		StartGame();
+		Load("CampaignScene");
+	}
+
+	protected string Saved(string file)
+	{
+		return Path.Combine(SaveFolder, file);
 	}
 
 	public virtual void Dispose()

@@ -1,25 +1,9 @@
-// Job 1, the start: the singletons, the player registered with the server and kept across a restart; and MapTest, the world map tests' base.
+// Job 1, the start: the singletons, the player registered with the server and kept across a restart.
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public abstract class MapTest : GameTest
-{
-	// The game quit and started again on the same device (save folder): every object gone, the map loaded afresh
-	protected void Restart()
-	{
-		EngineHost.Reset();
-		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder);
-		Load("CampaignScene");
-	}
-
-	protected string Saved(string file)
-	{
-		return Path.Combine(SaveFolder, file);
-	}
-}
-
-public class Job01StartTests : MapTest
+public class Job01StartTests : GameTest
 {
 	[Fact]
 	public void PlayerRegistersOnceAndKeepsItsIdAcrossARestart()

@@ -126,9 +126,7 @@ public class Job03CampaignLevelTests : LevelTest
 
 		// saved: a restart on this device knows the level finished and the coin
 		Frames(90);
-		EngineHost.Reset();
-		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder);
-		Load("CampaignScene");
+		Restart();
 		Assert.True(Player.Instance.IsCampaignLevelFinished(level));
 		Assert.Equal(1u, Player.Instance.CurrentAmountGems());
 	}

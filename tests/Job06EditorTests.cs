@@ -136,9 +136,7 @@ public class Job06EditorTests : CommunityTest
 		MultiplayerPortal.CurrentType = MultiplayerPortal.PortalType.Third;
 		Press(Find<UnlockLevelSlotButton>().GetComponent<Button>());
 		Frames(90);
-		EngineHost.Reset();
-		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder);
-		Load("CampaignScene");
+		Restart();
 		Assert.Equal(4, Player.Instance.GetNumAvailableLevelSlots(MultiplayerPortal.CurrentPortal));
 		Assert.Equal(3, Player.Instance.GetNumAvailableLevelSlots(MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.Second)));
 		Assert.Equal(0u, Player.Instance.CurrentAmountGems());

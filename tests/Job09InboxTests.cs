@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job09InboxTests : MapTest
+public class Job09InboxTests : GameTest
 {
 	[Fact]
 	public void ServerMessagesArriveOnceSurviveARestartPayOnceAndTheDailyRewardComesNextDay()

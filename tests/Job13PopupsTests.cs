@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job13PopupsTests : MapTest
+public class Job13PopupsTests : GameTest
 {
 	[Fact]
 	public void PopupsAnswerTheMusicMovesOnAndALevelIsEnteredAndLeftBehindTheLoadingScreen()

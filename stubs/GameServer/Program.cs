@@ -30,23 +30,15 @@ public static class GameServerHost
 {
 	public const string DefaultUrl = "http://localhost:1337";
 	static WebApplication running;
+	static readonly object startGate = new object();
 	static readonly JsonSerializerOptions json = new JsonSerializerOptions { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
 
 	public static void EnsureStarted(string startingDataFile = null)
 	{
-		lock (json) {
+		lock (startGate) {
 			if (running != null) return;
 			running = Build(DefaultUrl, startingDataFile);
 			running.StartAsync().GetAwaiter().GetResult();
-		}
-	}
-
-	public static void Stop()
-	{
-		lock (json) {
-			if (running == null) return;
-			running.StopAsync().GetAwaiter().GetResult();
-			running = null;
 		}
 	}
 
@@ -170,18 +162,17 @@ public static class GameServerHost
 			}
 			return new { score };
 		});
-		Post("/Level/Like", f => {
+		// A player's vote counts once: a like takes back their dislike and the other way round
+		object Vote(Fields f, bool like)
+		{
 			string playerId = store.Player(f.Need("playerId")).Id, levelKey = store.LevelKey(f);
-			Store.SetFor(store.Dislikes, levelKey).Remove(playerId);
-			Store.SetFor(store.Likes, levelKey).Add(playerId);
-			return new { likes = store.Likes[levelKey].Count, dislikes = store.Dislikes[levelKey].Count };
-		});
-		Post("/Level/Dislike", f => {
-			string playerId = store.Player(f.Need("playerId")).Id, levelKey = store.LevelKey(f);
-			Store.SetFor(store.Likes, levelKey).Remove(playerId);
-			Store.SetFor(store.Dislikes, levelKey).Add(playerId);
-			return new { likes = store.Likes[levelKey].Count, dislikes = store.Dislikes[levelKey].Count };
-		});
+			HashSet<string> likes = Store.SetFor(store.Likes, levelKey), dislikes = Store.SetFor(store.Dislikes, levelKey);
+			(like ? dislikes : likes).Remove(playerId);
+			(like ? likes : dislikes).Add(playerId);
+			return new { likes = likes.Count, dislikes = dislikes.Count };
+		}
+		Post("/Level/Like", f => Vote(f, true));
+		Post("/Level/Dislike", f => Vote(f, false));
 		Post("/Level/Delete", f => {
 			PlayerRecord player = store.Player(f.Need("playerId"));
 			LevelRecord level = store.Level(f.Need("levelId"));

@@ -49,9 +49,7 @@ class Fields
 
 	public string Need(string key)
 	{
-		string value = Get(key);
-		if (string.IsNullOrEmpty(value)) throw new Reply(400, "missing field " + key);
-		return value;
+		return Optional(key) ?? throw new Reply(400, "missing field " + key);
 	}
 
 	public string Optional(string key)
@@ -168,7 +166,7 @@ class Store
 	{
 		return new {
 			id = level.Id, file = host + "/files/" + level.Id + ".bytes", image = host + "/files/" + level.Id + ".png",
-			createdBy = level.CreatedBy, likes = SetFor(Likes, level.Id).Count, dislikes = SetFor(Dislikes, level.Id).Count,
+			createdBy = level.CreatedBy, likes = Likes.GetValueOrDefault(level.Id)?.Count ?? 0, dislikes = Dislikes.GetValueOrDefault(level.Id)?.Count ?? 0,
 			timesPlayed = level.TimesPlayed, version = level.Version, portalId = level.PortalId
 		};
 	}

@@ -63,7 +63,7 @@ public class JSONObject
 
 	public bool HasField(string key)
 	{
-		return keys != null && keys.Contains(key);
+		return this[key] != null;
 	}
 
 	// The value as JSON text.
