@@ -41,11 +41,11 @@ public abstract class LevelTest : GameTest
 	// A drawer's element chosen with the pointer (mouse) where the element is to go
 	protected static GameObject PlaceFromDrawer(ElementType type, Vector2 world)
 	{
-		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world), true);
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world));
 		foreach (ElementSelectionButton button in Object.FindObjectsOfType<ElementSelectionButton>())
 			if (button.ElementType == type)
 				ExecuteEvents.Execute<IPointerDownHandler>(button.gameObject, new PointerEventData(EventSystem.current), (handler, data) => handler.OnPointerDown((PointerEventData)data));
-		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world), false);
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world));
 		Frames(2);
 		GameObject[] placed = Find<ElementPlacer>().GetAllSolutionElements();
 		return placed[placed.Length - 1];

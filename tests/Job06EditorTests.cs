@@ -24,13 +24,13 @@ public abstract class CommunityTest : LevelTest
 	protected static GameObject PlaceFromPalette(ElementType type, Vector2 world)
 	{
 		Vector2 screen = Camera.main.WorldToScreenPoint(world);
-		EngineHost.SetMouse(screen, true);
+		EngineHost.SetMouse(screen);
 		EngineHost.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Began });
 		ElementSelectionButton button = Object.FindObjectsOfType<ElementSelectionButton>().First(b => b.ElementType == type);
 		ExecuteEvents.Execute<IPointerDownHandler>(button.gameObject, new PointerEventData(EventSystem.current), (handler, data) => handler.OnPointerDown((PointerEventData)data));
 		Frames(1);
 		Touch(world, TouchPhase.Ended);
-		EngineHost.SetMouse(screen, false);
+		EngineHost.SetMouse(screen);
 		return Find<ElementPlacer>().GetAllLayoutElements().Last();
 	}
 }

@@ -26,7 +26,7 @@ public class Job14CameraTests : LevelTest
 		Assert.Equal(Vector2.zero, (Vector2)camera.transform.position);
 
 		// the wheel zooms in no closer than the minimum and out no further than the playable area; the slider follows
-		EngineHost.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), false);
+		EngineHost.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 		Wheel(1f, 6);
 		Assert.Equal(zoom.minimumOrtographicSize, camera.orthographicSize, 3);
 		Wheel(-1f, 25);

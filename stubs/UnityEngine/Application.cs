@@ -33,8 +33,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isEditor { get { return false; } }
-
 		// the language of the current culture (English for the invariant one)
 		public static SystemLanguage systemLanguage
 		{
@@ -54,7 +52,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 
 		// The scene (registered through EngineHost.RegisterScene) loads at the end of this frame
 		public static void LoadLevel(string name) { Engine.QueueLoad(name); }

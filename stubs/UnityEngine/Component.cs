@@ -57,8 +57,5 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
 		public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-
-		// Calls the method (by name, private too) after time seconds of game time
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 	}
 }

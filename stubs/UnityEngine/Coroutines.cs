@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines, yield instructions (WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation) and Invoke (the engine is not here).
+// Stand-in for Unity's coroutines, yield instructions (WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation) (the engine is not here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +44,6 @@ namespace UnityEngine
 	{
 		internal AsyncOperation() { }
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	internal static partial class Engine
@@ -52,7 +51,6 @@ namespace UnityEngine
 		internal enum WaitKind { Frame, FixedUpdate, EndOfFrame, Nested }
 
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>> invokes = new List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>>();
 		// counts the frame's phases, so that a coroutine resumes only in a phase that began after it yielded
 		static int phase;
 
@@ -159,21 +157,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine coroutine in coroutines)
 				if (!coroutine.finished && ReferenceEquals(coroutine.owner, owner)) Finish(coroutine, false);
-		}
-
-		internal static void Invoke(MonoBehaviour owner, string methodName, float time)
-		{
-			invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(owner, new KeyValuePair<string, float>(methodName, Time.time + time)));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (var invoke in invokes.ToArray())
-			{
-				if (invoke.Value.Value > Time.time) continue;
-				invokes.Remove(invoke);
-				if (!invoke.Key.destroyed) SendTo(invoke.Key, invoke.Value.Key);
-			}
 		}
 	}
 }

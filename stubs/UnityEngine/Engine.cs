@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> gameObjects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> pendingDestroys = new List<Object>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> queuedLoads = new List<KeyValuePair<string, AsyncOperation>>();
 		internal static readonly List<string> sceneNames = new List<string>();
 		internal static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
@@ -39,6 +39,15 @@ namespace UnityEngine
 				foreach (Component component in gameObject.components.ToArray())
 					if (!component.destroyed && type.IsInstanceOfType(component)) yield return component;
 			}
+		}
+
+		// As FindObjects, without copying the lists: only for a caller that reads and runs no game code while it walks
+		internal static IEnumerable<T> Components<T>() where T : Component
+		{
+			foreach (GameObject gameObject in gameObjects)
+				if (!gameObject.destroyed && gameObject.activeInHierarchy)
+					foreach (Component component in gameObject.components)
+						if (!component.destroyed && component is T found) yield return found;
 		}
 
 		internal static Component AddComponent(GameObject gameObject, Type type)
@@ -274,7 +283,6 @@ namespace UnityEngine
 				if (behaviour.live && !behaviour.destroyed) Call(behaviour, behaviour.messages.update);
 			}
 			ResumeCoroutines(WaitKind.Frame);
-			RunInvokes();
 			foreach (MonoBehaviour behaviour in behaviours.ToArray())
 				if (behaviour.live && behaviour.started && !behaviour.destroyed) Call(behaviour, behaviour.messages.lateUpdate);
 			ResumeCoroutines(WaitKind.EndOfFrame);
@@ -286,20 +294,19 @@ namespace UnityEngine
 			coroutines.RemoveAll(coroutine => coroutine.finished);
 		}
 
-		internal static void Destroy(Object obj, float delay)
+		internal static void Destroy(Object obj)
 		{
 			if (ReferenceEquals(obj, null) || obj.destroyed) return;
-			pendingDestroys.Add(new KeyValuePair<Object, float>(obj, delay > 0f ? Time.time + delay : float.NegativeInfinity));
+			pendingDestroys.Add(obj);
 		}
 
+		// In the order asked, those asked meanwhile (by OnDisable or OnDestroy) too
 		static void RunPendingDestroys()
 		{
-			while (true)
+			while (pendingDestroys.Count > 0)
 			{
-				int due = pendingDestroys.FindIndex(pending => pending.Value <= Time.time);
-				if (due < 0) return;
-				Object obj = pendingDestroys[due].Key;
-				pendingDestroys.RemoveAt(due);
+				Object obj = pendingDestroys[0];
+				pendingDestroys.RemoveAt(0);
 				DestroyNow(obj);
 			}
 		}
@@ -398,7 +405,6 @@ namespace UnityEngine
 				buildingScene--;
 			}
 			Application.loadedLevelName = sceneName;
-			Application.loadedLevel = sceneIndex;
 			foreach (GameObject gameObject in gameObjects.ToArray())
 				if (!gameObject.destroyed && gameObject.transform.parentTransform == null) RefreshTree(gameObject);
 			foreach (MonoBehaviour behaviour in behaviours.ToArray())
@@ -424,7 +430,6 @@ namespace UnityEngine
 			gameObjects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			pendingDestroys.Clear();
 			queuedLoads.Clear();
 			sceneNames.Clear();
@@ -436,12 +441,9 @@ namespace UnityEngine
 			phase = 0;
 			Time.Reset();
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			Random.generator = new System.Random(0);
 			Physics2D.gravity = new Vector2(0f, -9.81f);
-			Input.touches = new Touch[0];
-			Input.mouseButton0 = false;
-			Input.scrollWheel = 0f;
+			Input.Reset();
 		}
 	}
 }

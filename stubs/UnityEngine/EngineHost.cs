@@ -28,8 +28,7 @@ namespace UnityEngine
 		public static void RegisterResource(string path, Object asset)
 		{
 			Engine.resources[path] = asset;
-			GameObject gameObject = asset as GameObject ?? (asset as Component)?.gameObject;
-			if (gameObject != null) gameObject.transform.root.gameObject.keepOnLoad = true;
+			Object.DontDestroyOnLoad(asset);
 		}
 
 		// One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, deferred destroys, queued scene loads

@@ -37,10 +37,8 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Serialization.Instantiate(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Instantiate(original); }
 
-		// At the end of the frame (after t seconds of game time if given)
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		// At the end of the frame
+		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
 		// Keeps the object's root across scene loads
 		public static void DontDestroyOnLoad(Object target)
@@ -56,7 +54,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindObjects(type)).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> found = new List<T>();

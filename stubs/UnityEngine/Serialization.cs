@@ -107,15 +107,17 @@ namespace UnityEngine
 		{
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
 			if (type.IsArray) return type.GetArrayRank() == 1 && IsSerializableElement(type.GetElementType());
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableElement(type.GetGenericArguments()[0]);
+			if (IsList(type)) return IsSerializableElement(type.GetGenericArguments()[0]);
 			if (type.IsValueType) return !type.IsGenericType;
 			return IsSerializableClass(type);
 		}
 
 		static bool IsSerializableElement(Type type)
 		{
-			return !type.IsArray && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializable(type);
+			return !type.IsArray && !IsList(type) && IsSerializable(type);
 		}
+
+		static bool IsList(Type type) { return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>); }
 
 		// [Serializable] classes of the game or the engine (UnityEvent, AnimationCurve), not .NET's own or delegates
 		static bool IsSerializableClass(Type type)
@@ -139,7 +141,7 @@ namespace UnityEngine
 				for (int i = 0; i < array.Length; i++) arrayCopy.SetValue(CopyValue(array.GetValue(i), copies, copiedValues), i);
 				return arrayCopy;
 			}
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			if (IsList(type))
 			{
 				IList listCopy = (IList)Activator.CreateInstance(type);
 				copiedValues[value] = listCopy;
@@ -189,7 +191,7 @@ namespace UnityEngine
 					Type type = field.FieldType;
 					if (type == typeof(string)) field.SetValue(component, "");
 					else if (type.IsArray) field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
-					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, Activator.CreateInstance(type));
+					else if (IsList(type)) field.SetValue(component, Activator.CreateInstance(type));
 					else if (IsSerializableClass(type) && type.GetConstructor(Type.EmptyTypes) != null) field.SetValue(component, Activator.CreateInstance(type));
 				}
 			}

@@ -125,50 +125,19 @@ namespace UnityEngine
 		}
 	}
 
-	// Its anchoredPosition is the local position measured from the anchor point in the parent's rect.
+	// Anchors and pivot at the centre: the anchoredPosition is the local position's x and y, the rect is sizeDelta around the pivot.
 	public sealed class RectTransform : Transform
 	{
-		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
-		Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
-		Vector2 pivotValue = new Vector2(0.5f, 0.5f);
 		Vector2 sizeDeltaValue = new Vector2(100f, 100f);
 
-		public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 anchored = anchoredPosition; anchorMinValue = value; anchoredPosition = anchored; } }
-		public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 anchored = anchoredPosition; anchorMaxValue = value; anchoredPosition = anchored; } }
-		public Vector2 pivot { get { return pivotValue; } set { Vector2 anchored = anchoredPosition; pivotValue = value; anchoredPosition = anchored; } }
 		public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
 
-		public Rect rect
-		{
-			get
-			{
-				Rect parentRect = ParentRect();
-				Vector2 size = sizeDeltaValue + Vector2.Scale(anchorMaxValue - anchorMinValue, parentRect.size);
-				return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
-			}
-		}
+		public Rect rect { get { return new Rect(-0.5f * sizeDeltaValue.x, -0.5f * sizeDeltaValue.y, sizeDeltaValue.x, sizeDeltaValue.y); } }
 
 		public Vector2 anchoredPosition
 		{
-			get { return (Vector2)localPosition - AnchorPoint(); }
-			set { Vector2 anchor = AnchorPoint(); localPosition = new Vector3(value.x + anchor.x, value.y + anchor.y, localPosition.z); }
-		}
-
-		// Keeps the local rect values (anchored position, size, anchors) when worldPositionStays is false
-		public override void SetParent(Transform parent, bool worldPositionStays)
-		{
-			Vector2 anchored = anchoredPosition;
-			base.SetParent(parent, worldPositionStays);
-			if (!worldPositionStays) anchoredPosition = anchored;
-		}
-
-		Rect ParentRect() { return parentTransform is RectTransform parentRectTransform ? parentRectTransform.rect : new Rect(0f, 0f, 0f, 0f); }
-
-		Vector2 AnchorPoint()
-		{
-			Rect parentRect = ParentRect();
-			Vector2 anchor = anchorMinValue + Vector2.Scale(anchorMaxValue - anchorMinValue, pivotValue);
-			return new Vector2(parentRect.x + anchor.x * parentRect.width, parentRect.y + anchor.y * parentRect.height);
+			get { return (Vector2)localPosition; }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 	}
 }

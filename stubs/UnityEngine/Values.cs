@@ -53,7 +53,6 @@ namespace UnityEngine
 		float xPosition, yPosition, widthValue, heightValue;
 
 		public Rect(float x, float y, float width, float height) { xPosition = x; yPosition = y; widthValue = width; heightValue = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
 		public float x { get { return xPosition; } set { xPosition = value; } }
 		public float y { get { return yPosition; } set { yPosition = value; } }
@@ -78,7 +77,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { centerValue = center; extentsValue = size * 0.5f; }
 
 		public Vector3 center { get { return centerValue; } set { centerValue = value; } }
-		public Vector3 extents { get { return extentsValue; } set { extentsValue = value; } }
 		public Vector3 size { get { return extentsValue * 2f; } set { extentsValue = value * 0.5f; } }
 		public Vector3 min { get { return centerValue - extentsValue; } }
 		public Vector3 max { get { return centerValue + extentsValue; } }
@@ -86,19 +84,12 @@ namespace UnityEngine
 		public void SetMinMax(Vector3 min, Vector3 max) { extentsValue = (max - min) * 0.5f; centerValue = min + extentsValue; }
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-		public void Expand(float amount) { extentsValue += new Vector3(amount, amount, amount) * 0.5f; }
 		public void Expand(Vector3 amount) { extentsValue += amount * 0.5f; }
 
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lower = min, upper = max;
 			return point.x >= lower.x && point.x <= upper.x && point.y >= lower.y && point.y <= upper.y && point.z >= lower.z && point.z <= upper.z;
-		}
-
-		public bool Intersects(Bounds other)
-		{
-			Vector3 lower = min, upper = max, otherLower = other.min, otherUpper = other.max;
-			return lower.x <= otherUpper.x && upper.x >= otherLower.x && lower.y <= otherUpper.y && upper.y >= otherLower.y && lower.z <= otherUpper.z && upper.z >= otherLower.z;
 		}
 
 		public Vector3 ClosestPoint(Vector3 point)

@@ -1,6 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator (the engine is not here): stores parameters and triggers; no clips play and no animation events are sent.
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.Animator (the engine is not here): the last trigger names the current state; no clips play and no animation events are sent.
 namespace UnityEngine
 {
 	// The current state is taken as finished at once.
@@ -13,21 +11,15 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		private readonly HashSet<string> triggers = new HashSet<string>();
 		private string currentState;
 
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
+		// Nothing reads the parameters, so they are not kept.
+		public void SetBool(string name, bool value) { }
 
 		// The last trigger set names the current state.
-		public void SetTrigger(string name)
-		{
-			triggers.Add(name);
-			currentState = name;
-		}
+		public void SetTrigger(string name) { currentState = name; }
 
-		public void ResetTrigger(string name) { triggers.Remove(name); }
+		public void ResetTrigger(string name) { }
 		public void StopPlayback() { }
 		public bool IsInTransition(int layerIndex) { return false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = currentState }; }

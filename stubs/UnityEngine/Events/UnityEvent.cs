@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	// Listeners are kept in a serialized list, so Object.Instantiate copies them with the component
 	// (as the inspector-wired listeners of a prefab are copied in Unity).
@@ -58,17 +57,6 @@ namespace UnityEngine.Events
 		public void Invoke(T0 arg0)
 		{
 			foreach (var listener in Listeners()) ((UnityAction<T0>)listener)(arg0);
-		}
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (var listener in Listeners()) ((UnityAction<T0, T1>)listener)(arg0, arg1);
 		}
 	}
 }

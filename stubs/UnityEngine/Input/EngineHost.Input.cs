@@ -9,13 +9,10 @@ namespace UnityEngine
 			Input.touches = touches ?? new Touch[0];
 		}
 
-		// The mouse position and left button; a changed button shows as GetMouseButtonDown/Up in the next frame.
-		public static void SetMouse(Vector3 position, bool button0)
+		// The mouse position Input reports from now on.
+		public static void SetMouse(Vector3 position)
 		{
 			Input.mouse = position;
-			if (Input.mouseButton0 == button0) return;
-			Input.mouseButton0 = button0;
-			Input.mouseButton0ChangedFrame = Time.frameCount;
 		}
 
 		// The scroll wheel's movement, seen by Input.GetAxis("Mouse ScrollWheel") in the next frame.

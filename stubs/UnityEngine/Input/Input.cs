@@ -14,23 +14,25 @@ namespace UnityEngine
 	{
 		internal static Touch[] touches = new Touch[0];
 		internal static Vector3 mouse;
-		internal static bool mouseButton0;
-		internal static int mouseButton0ChangedFrame = -1;
 		internal static float scrollWheel;
 		internal static int scrollWheelFrame = -1;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 
+		// As in a fresh process: no touches, the mouse at zero, no scroll
+		internal static void Reset()
+		{
+			touches = new Touch[0];
+			mouse = Vector3.zero;
+			scrollWheel = 0f;
+			scrollWheelFrame = -1;
+			multiTouchEnabled = true;
+		}
+
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 
 		public static Vector3 mousePosition { get { return mouse; } }
-
-		public static bool GetMouseButton(int button) { return button == 0 && mouseButton0; }
-
-		// True only in the frame after the one in which the host changed the button.
-		public static bool GetMouseButtonDown(int button) { return GetMouseButton(button) && Time.frameCount == mouseButton0ChangedFrame + 1; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseButton0 && Time.frameCount == mouseButton0ChangedFrame + 1; }
 
 		// "Mouse ScrollWheel" is the scroll the host set, seen in the next frame only; every other axis is 0.
 		public static float GetAxis(string axisName)

@@ -39,7 +39,7 @@ namespace UnityEngine
 		internal static List<Collider2D> CollidersIn(int layerMask)
 		{
 			var colliders = new List<Collider2D>();
-			foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+			foreach (Collider2D collider in Engine.Components<Collider2D>())
 				if (collider.isActiveAndEnabled && ((1 << collider.gameObject.layer) & layerMask) != 0) colliders.Add(collider);
 			return colliders;
 		}

@@ -8,7 +8,7 @@ namespace UnityEngine
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main {
 			get {
-				foreach (Camera camera in FindObjectsOfType<Camera>())
+				foreach (Camera camera in Engine.Components<Camera>())
 					if (camera.isActiveAndEnabled && camera.CompareTag("MainCamera")) return camera;
 				return null;
 			}

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Renderer, SpriteRenderer, Sprite, Material and Shader (the engine is not here): they hold values, nothing is drawn.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public sealed class Shader : Object
@@ -10,23 +8,18 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;
 			shader = source.shader;
-			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
 		}
 
 		public Shader shader { get; set; }
-		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color color; return colors.TryGetValue(propertyName, out color) ? color : new Color(0f, 0f, 0f, 0f); }
-		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float value; return floats.TryGetValue(propertyName, out value) ? value : 0f; }
+
+		// Nothing is rendered, so the shader properties are not stored.
+		public void SetColor(string propertyName, Color color) { }
+		public void SetFloat(string propertyName, float value) { }
 	}
 
 	public sealed class Sprite : Object
