@@ -275,6 +275,7 @@ public static class ElementPrefabs
 		helper.flipHandler.sfxPlayer = helper.sfxPlayer;
 		helper.flipHandler.buttonTouchedClip = Clip("Flip");
 		Circle(helper.flipHandler.gameObject, 0.4f);
+		foreach (Collider2D control in helperObject.GetComponentsInChildren<Collider2D>(true)) control.gameObject.layer = GameStart.ElementControlsLayer;
 		prefabs["ElementControlHelperPrefab"] = helperObject;
 
 		prefabs["MovementTrackerPositionPointPrefab"] = Prefab("Movement tracker position point", typeof(SpriteRenderer));

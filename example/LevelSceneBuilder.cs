@@ -106,17 +106,19 @@ public static class LevelSceneBuilder
 		selection.solutionElementRoot = p.solutionElementsRoot;
 
 		// The camera (a child of the element placer, which CameraFitter measures the level with) and the playable area it is kept in
-		GameObject cameraObject = Node("Main Camera", root.transform, typeof(Camera), typeof(CameraFitter), typeof(CameraLevelScreenshot), typeof(CameraZoom));
+		GameObject cameraObject = Node("Main Camera", root.transform, typeof(Camera), typeof(CameraFitter), typeof(CameraLevelScreenshot));
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
 		p.camera = cameraObject.GetComponent<Camera>();
 		p.cameraFitter = cameraObject.GetComponent<CameraFitter>();
-		p.cameraZoom = cameraObject.GetComponent<CameraZoom>();
 		p.cameraLevelScreenshot = cameraObject.GetComponent<CameraLevelScreenshot>();
-		BoxCollider2D playableArea = Add<BoxCollider2D>("Playable area", root.transform);
-		playableArea.size = new Vector2(80f, 40f);
-		playableArea.enabled = false; // only its size is read; it must not touch the elements
-		p.cameraFitter.boundingBox = playableArea;
+		// Behind the elements, on a layer touching none: it catches the touches no element takes, for the pinch zoom
+		GameObject playableArea = Node("Playable area", root.transform, typeof(BoxCollider2D), typeof(CameraZoom));
+		playableArea.layer = GameStart.BackgroundLayer;
+		playableArea.transform.position = new Vector3(0f, 0f, 5f);
+		playableArea.GetComponent<BoxCollider2D>().size = new Vector2(80f, 40f);
+		p.cameraFitter.boundingBox = playableArea.GetComponent<BoxCollider2D>();
+		p.cameraZoom = playableArea.GetComponent<CameraZoom>();
 		p.cameraZoom.cameraFitter = p.cameraFitter;
 
 		// The background layers (hidden in screenshots), with a parallax layer
@@ -201,7 +203,7 @@ public static class LevelSceneBuilder
 		p.playButton.remainingAttemptsBackgroundImage = UI<Image>("Remaining attempts", play.transform);
 		p.playButton.remainingAttemptsText = Text("Text", p.playButton.remainingAttemptsBackgroundImage.transform);
 
-		// Reset and Fast-forward in play (fast-forward is held down: Unity's EventTrigger calls FastForwardWhilePointerDown / FastForwardPointerUp)
+		// Reset and Fast-forward in play (fast-forward is held down: its EventTrigger calls FastForwardWhilePointerDown / FastForwardPointerUp)
 		p.resetButton = Button("Reset button", p.playCanvas).gameObject.AddComponent<ResetButton>();
 		p.resetButton.gameController = p.gameController;
 		p.resetButton.sfxPlayer = SfxPlayer(p.resetButton.gameObject);
@@ -211,6 +213,11 @@ public static class LevelSceneBuilder
 		p.fastForwardButton.buttonPressedClip = Clip("Fast forward pressed", 0.5f);
 		p.fastForwardButton.buttonLoopClip = Clip("Fast forward loop", 1f);
 		p.fastForwardButton.buttonReleasedClip = Clip("Fast forward released", 0.5f);
+		FastForwardButton fastForward = p.fastForwardButton;
+		EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown }, up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+		down.callback.AddListener(data => fastForward.FastForwardWhilePointerDown());
+		up.callback.AddListener(data => fastForward.FastForwardPointerUp());
+		fastForward.gameObject.AddComponent<EventTrigger>().triggers.AddRange(new[] { down, up });
 
 		p.exitLevelButton = Button("Exit level button", p.canvas).gameObject.AddComponent<ExitLevelButton>();
 		p.exitLevelButton.gameController = p.gameController;

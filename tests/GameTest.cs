@@ -84,6 +84,27 @@ public abstract class GameTest : IDisposable
 		Frames(1);
 	}
 
+	// A finger on a control and lifted off it, as the event system delivers them: pointer down; pointer up, then a click
+	protected static void Hold(Component control)
+	{
+		ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+		Frames(1);
+	}
+
+	protected static void Release(Component control)
+	{
+		PointerEventData lifted = new PointerEventData(EventSystem.current);
+		ExecuteEvents.Execute(control.gameObject, lifted, ExecuteEvents.pointerUpHandler);
+		ExecuteEvents.Execute(control.gameObject, lifted, ExecuteEvents.pointerClickHandler);
+		Frames(1);
+	}
+
+	protected static void Tap(Component control)
+	{
+		Hold(control);
+		Release(control);
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();

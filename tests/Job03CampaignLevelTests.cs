@@ -1,7 +1,6 @@
 // Job 3, a campaign level: the drawer's elements placed, moved, turned, flipped and removed with touches, overlaps refused, the altar reached and rewarded, Reset and Fast-forward, attempts kept on leaving and restored for coins; and LevelTest, the level scenes tests' base.
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -43,10 +42,8 @@ public abstract class LevelTest : GameTest
 	{
 		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world));
 		foreach (ElementSelectionButton button in Object.FindObjectsOfType<ElementSelectionButton>())
-			if (button.ElementType == type)
-				ExecuteEvents.Execute<IPointerDownHandler>(button.gameObject, new PointerEventData(EventSystem.current), (handler, data) => handler.OnPointerDown((PointerEventData)data));
-		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world));
-		Frames(2);
+			if (button.ElementType == type) Hold(button);
+		Frames(1);
 		GameObject[] placed = Find<ElementPlacer>().GetAllSolutionElements();
 		return placed[placed.Length - 1];
 	}
@@ -78,7 +75,7 @@ public class Job03CampaignLevelTests : LevelTest
 		Text available = Find<ToggleElementDrawerButton>().numberAvailableElementsText;
 		Assert.Equal("1", available.text);
 
-		// placed from the drawer; an overlap (the physics engine's trigger) makes Play refuse until it is gone
+		// placed from the drawer; an overlap (the physics engine's trigger) makes Play refuse until it is dragged off
 		GameObject trampoline = PlaceFromDrawer(ElementType.Trampoline, new Vector2(0f, -2f));
 		Assert.Equal(new Vector2(0f, -2f), (Vector2)trampoline.transform.position);
 		Assert.Equal("0", available.text);
@@ -86,11 +83,11 @@ public class Job03CampaignLevelTests : LevelTest
 		trampoline.SendMessage("OnTriggerEnter2D", ground);
 		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Solution, State);
+
+		// touched: selected and dragged off (valid again, the controls on it touch nothing); turned by its rotation grip; flipped by its flip handle
+		Drag(new Vector2(0f, -2f), new Vector2(2f, -1f));
 		trampoline.SendMessage("OnTriggerExit2D", ground);
 		Assert.True(GameController.Current.IsCurrentSolutionValid);
-
-		// touched: selected and dragged; turned by its rotation grip; flipped by its flip handle
-		Drag(new Vector2(0f, -2f), new Vector2(2f, -1f));
 		Assert.InRange(((Vector2)trampoline.transform.position - new Vector2(2f, -1f)).magnitude, 0f, 0.2f); // snapped to the grid
 		Vector2 at = trampoline.transform.position;
 		Touch(at + new Vector2(2.6f, 0f), TouchPhase.Began);
@@ -107,6 +104,10 @@ public class Job03CampaignLevelTests : LevelTest
 		Frames(3);
 		Assert.True(trampoline == null);
 		Assert.Equal("1", available.text);
+		Toggle drawer = Find<ToggleElementDrawerButton>().GetComponent<Toggle>();
+		Assert.False(drawer.isOn);
+		Tap(drawer); // the drawer opened again
+		Assert.True(drawer.isOn);
 
 		// Play; the coin and the altar reached: the reward, saved progress and coins, the result posted and its score shown
 		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
@@ -168,8 +169,12 @@ public class Job03CampaignLevelTests : LevelTest
 		Rigidbody2D ball = Layout(ElementType.PlayerBall).GetComponent<Rigidbody2D>();
 		Assert.False(ball.isKinematic);
 		ball.position = new Vector2(3f, -4f); // where the physics engine took it
-		Find<FastForwardButton>().FastForwardWhilePointerDown(); // the button held down
+		FastForwardButton fastForward = Find<FastForwardButton>();
+		Hold(fastForward); // twice the speed while held down
 		Assert.Equal(2f, Time.timeScale);
+		Release(fastForward);
+		Assert.Equal(1f, Time.timeScale);
+		Hold(fastForward);
 		Press(Named<Button>("Reset button"));
 		Assert.Equal(new Vector2(-6f, 4f), ball.position);
 		Assert.True(ball.isKinematic);

@@ -48,9 +48,9 @@ public class Job07CommunityPanelTests : GameTest
 		Assert.Equal(1u, player.CurrentAmountGems());  // the like's reward
 
 		// rank 2 has none of my levels; back to rank 1, the like's reward is not given again
-		ranks[1].toggle.isOn = true;
+		Tap(ranks[1].toggle);
 		Until(() => panel.levelSlotsText.text == "0/3" && rows().Length == 0);
-		ranks[0].toggle.isOn = true;
+		Tap(ranks[0].toggle);
 		Until(() => rows().Length == 2);
 		Assert.Equal(1u, player.CurrentAmountGems());
 
@@ -65,11 +65,11 @@ public class Job07CommunityPanelTests : GameTest
 		Assert.Equal(0u, player.CurrentAmountGems());
 
 		// delete the local level (its file), then the live one (on the server)
-		rows()[1].GetComponent<Toggle>().isOn = true;
+		Tap(rows()[1].GetComponent<Toggle>());
 		Press(panel.deleteLevelButton.GetComponent<Button>());
 		Until(() => rows().Length == 1);
 		Assert.False(File.Exists(localPath));
-		rows()[0].GetComponent<Toggle>().isOn = true;
+		Tap(rows()[0].GetComponent<Toggle>());
 		Press(panel.deleteLevelButton.GetComponent<Button>());
 		Until(() => rows().Length == 0);
 		Assert.Empty(Server("/Player/CreatedLevelsInPortal?playerId=" + me + "&portalId=" + first.Id).list);

@@ -25,7 +25,7 @@ public class Job09InboxTests : GameTest
 
 		Press(Named<Button>("Inbox"));
 		MessageInboxEntry welcome = Find<MessageInboxPanel>().messagesList.GetComponentsInChildren<MessageInboxEntry>().Single(e => e.TitleText.text == "Welcome!");
-		welcome.GetComponent<Toggle>().isOn = true;
+		Tap(welcome.GetComponent<Toggle>());
 		MessageInboxDetail detail = Find<MessageInboxDetail>();
 		Assert.Equal("Here are some coins to start with.", detail.bodyText.text);
 		Assert.Equal("+20", detail.actionButton.GemsAmountText.text);
@@ -49,7 +49,7 @@ public class Job09InboxTests : GameTest
 		Find<MessageService>().AddMessage(Message.FromJSONObject(new JSONObject("{\"id\":\"play\",\"title\":\"Try this\",\"body\":\"A level for you.\","
 			+ "\"createdAt\":\"2020-01-01T00:00:00Z\",\"actionPath\":\"PlayLevel/" + level + "\",\"actionLabel\":\"Play\"}")));
 		Press(Named<Button>("Inbox"));
-		Find<MessageInboxPanel>().messagesList.GetComponentsInChildren<MessageInboxEntry>().Single(e => e.TitleText.text == "Try this").GetComponent<Toggle>().isOn = true;
+		Tap(Find<MessageInboxPanel>().messagesList.GetComponentsInChildren<MessageInboxEntry>().Single(e => e.TitleText.text == "Try this").GetComponent<Toggle>());
 		detail = Find<MessageInboxDetail>();
 		Assert.Equal("A level for you.", detail.bodyText.text);
 		Assert.Equal("Play", detail.actionButton.ButtonText.text);

@@ -1,4 +1,4 @@
-// Job 14, the camera: fitted to the level's bounds, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
+// Job 14, the camera: fitted to the level's bounds, a pinch on the background zooms, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,6 +13,12 @@ public class Job14CameraTests : LevelTest
 		}
 	}
 
+	// A finger at a point of the screen's middle row (its x in the viewport)
+	static Touch Finger(int id, float x, TouchPhase phase)
+	{
+		return new Touch { fingerId = id, position = new Vector2(x * Screen.width, Screen.height / 2f), phase = phase };
+	}
+
 	[Fact]
 	public void CameraFitsTheLevelZoomsWithinItsLimitsAndTakesPngScreenshots()
 	{
@@ -24,6 +30,19 @@ public class Job14CameraTests : LevelTest
 		// fitted to the level's saved bounds (20 x 12 around the origin) with the fitter's margins: the height decides
 		Assert.Equal((12f + fitter.verticalExpansionOnZoomToFit) / 2f, camera.orthographicSize, 3);
 		Assert.Equal(Vector2.zero, (Vector2)camera.transform.position);
+
+		// two fingers on the level's empty background spread to twice their distance: zoomed in by a fifth of the view (the viewport's width)
+		float fitted = camera.orthographicSize;
+		EngineHost.SetTouches(Finger(0, 0.4f, TouchPhase.Began));
+		Frames(1);
+		EngineHost.SetTouches(Finger(0, 0.4f, TouchPhase.Stationary), Finger(1, 0.6f, TouchPhase.Began));
+		Frames(1);
+		EngineHost.SetTouches(Finger(0, 0.3f, TouchPhase.Moved), Finger(1, 0.7f, TouchPhase.Moved));
+		Frames(2);
+		EngineHost.SetTouches(Finger(0, 0.3f, TouchPhase.Ended), Finger(1, 0.7f, TouchPhase.Ended));
+		Frames(1);
+		EngineHost.SetTouches();
+		Assert.Equal(fitted * 0.8f, camera.orthographicSize, 3);
 
 		// the wheel zooms in no closer than the minimum and out no further than the playable area; the slider follows
 		EngineHost.SetMouse(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));

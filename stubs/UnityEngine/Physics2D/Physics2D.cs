@@ -12,6 +12,15 @@ namespace UnityEngine
 
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
+		// The layer collision matrix: for each layer, the bits of the layers its colliders never touch
+		static readonly int[] ignoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | 1 << layer2 : ignoredLayers[layer1] & ~(1 << layer2);
+			ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | 1 << layer1 : ignoredLayers[layer2] & ~(1 << layer1);
+		}
+
 		// A zero direction asks which collider holds the origin.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -55,6 +64,7 @@ namespace UnityEngine
 		internal static bool Touching(Collider2D a, Collider2D b)
 		{
 			if (a == null || b == null || a == b || !a.isActiveAndEnabled || !b.isActiveAndEnabled) return false;
+			if ((ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0) return false;
 			if (a is EdgeCollider2D) return ((EdgeCollider2D)a).SegmentsTouch(b);
 			if (b is EdgeCollider2D) return ((EdgeCollider2D)b).SegmentsTouch(a);
 			if (a is CircleCollider2D) return b.DistanceTo(((CircleCollider2D)a).WorldCenter) <= ((CircleCollider2D)a).WorldRadius;
@@ -65,7 +75,7 @@ namespace UnityEngine
 			return minA.x <= maxB.x && minB.x <= maxA.x && minA.y <= maxB.y && minB.y <= maxA.y;
 		}
 
-		// Every collider the ray meets, nearest first; those holding the origin at distance 0.
+		// Every collider the ray meets, nearest first; those holding the origin at distance 0, the one nearest the camera (lowest z: a 2D camera looks along +z) first.
 		static List<RaycastHit2D> CastAll(Vector2 origin, Vector2 direction, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit2D>();
@@ -87,7 +97,7 @@ namespace UnityEngine
 					distance = distance
 				});
 			}
-			return hits.OrderBy(hit => hit.distance).ToList();
+			return hits.OrderBy(hit => hit.distance).ThenBy(hit => hit.collider.transform.position.z).ToList();
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI controls (Selectable, Button, Toggle, ToggleGroup, Slider, InputField) (the engine is not here; a test presses a control through its event, e.g. onClick.Invoke() or isOn).
+// Stand-in for Unity's UnityEngine.UI controls (Selectable, Button, Toggle, ToggleGroup, Slider, InputField) (the engine is not here; a test taps a control through the event system's handlers, ExecuteEvents).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -33,7 +33,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Toggle : Selectable
+	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
 		public enum ToggleTransition { None, Fade }
 
@@ -72,6 +72,17 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(m_IsOn);
 				if (m_Group != null) m_Group.ToggleValueChanged(this);
 			}
+		}
+
+		// A tap (or submit) flips it
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			OnSubmit(eventData);
+		}
+
+		public virtual void OnSubmit(BaseEventData eventData)
+		{
+			if (IsActive() && IsInteractable()) isOn = !isOn;
 		}
 
 		protected virtual void OnEnable()
