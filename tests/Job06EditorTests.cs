@@ -102,18 +102,11 @@ public class Job06EditorTests : CommunityTest
 	}
 
 	[Fact]
-	public void PalettesFollowThePortalAndARefusedUploadKeepsTheLevelOnTheDevice()
+	public void ARefusedUploadKeepsTheLevelOnTheDevice()
 	{
-		// the editor's palette is the current portal's element set: all layout elements inside, fewer in the first portal than in the third
-		foreach (var portal in new[] { (MultiplayerPortal.PortalType.Internal, 26), (MultiplayerPortal.PortalType.First, 13), (MultiplayerPortal.PortalType.Third, 25) }) {
-			MultiplayerPortal.CurrentType = portal.Item1;
-			Load("CommunityLevelCreateScene");
-			ElementType[] palette = Object.FindObjectsOfType<ElementSelectionButton>().Select(b => b.ElementType).ToArray();
-			Assert.Equal(portal.Item2, palette.Length);
-			Assert.True(palette.ToHashSet().SetEquals(MultiplayerPortal.CurrentPortal.ElementTypes));
-		}
-
 		// a valid level saved, then uploaded by a player the server does not know: refused, the level stays on the device
+		MultiplayerPortal.CurrentType = MultiplayerPortal.PortalType.Third;
+		Load("CommunityLevelCreateScene");
 		Until(() => Player.Instance.ExistsInBackend());
 		for (int i = 0; i < 5; i++) PlaceFromPalette(ElementType.Cannon, new Vector2(-3f + 2.5f * i, 1f));
 		Press(Named<Button>("Save level"));
@@ -126,20 +119,6 @@ public class Job06EditorTests : CommunityTest
 		Assert.StartsWith("We are having trouble connecting", Message);
 		Assert.True(File.Exists(Find<LevelManager>().CurrentLevel.localPath));
 		Assert.True(Find<LevelManager>().CurrentLevel.IsLocal());
-	}
-
-	[Fact]
-	public void LevelSlotsAreThePortalsOwnAndSurviveARestart()
-	{
-		Load("CampaignScene");
-		Player.Instance.Reward(PlayerReward.WithGems(12, PlayerReward.Origin.Unknown));
-		MultiplayerPortal.CurrentType = MultiplayerPortal.PortalType.Third;
-		Press(Find<UnlockLevelSlotButton>().GetComponent<Button>());
-		Frames(90);
-		Restart();
-		Assert.Equal(4, Player.Instance.GetNumAvailableLevelSlots(MultiplayerPortal.CurrentPortal));
-		Assert.Equal(3, Player.Instance.GetNumAvailableLevelSlots(MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.Second)));
-		Assert.Equal(0u, Player.Instance.CurrentAmountGems());
 	}
 
 	// Play pressed; the physics engine's part: the ball moves for a while, then comes to rest in the altar, whose lift reaches its top

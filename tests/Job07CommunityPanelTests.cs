@@ -86,6 +86,12 @@ public class Job07CommunityPanelTests : GameTest
 		Press(ButtonNamed(Find<WorldPanel>(), "Create New Level"));
 		Until(() => Application.loadedLevelName == "CommunityLevelCreateScene");
 		Assert.Equal(MultiplayerPortal.PortalType.First, MultiplayerPortal.CurrentType);
+
+		// the player's file saved a moment later; after a restart the slot bought is still there, and the first portal's only
+		Frames(90);
+		Restart();
+		Assert.Equal(4, Player.Instance.GetNumAvailableLevelSlots(first));
+		Assert.Equal(3, Player.Instance.GetNumAvailableLevelSlots(MultiplayerPortal.PortalFromType(MultiplayerPortal.PortalType.Second)));
 	}
 
 	static Button ButtonNamed(Component root, string name)

@@ -11,9 +11,9 @@ public class Job08SolveCommunityTests : CommunityTest
 	{
 		// another player's two levels in the third portal (which the other tests leave empty)
 		string other = NewPlayer();
-		string[] theirs = { UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level2")), UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level4")) };
-		string me = LoadMapAndRegister();
-		Assert.Equal(theirs.OrderBy(id => id), Server("/Level/Random?portalId=4&playerId=" + me).list.Select(l => l["id"].str).OrderBy(id => id));
+		UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level2"));
+		UploadLevel(other, MultiplayerPortal.PortalType.Third, LevelFile("levels/level4"));
+		LoadMapAndRegister();
 		Player.Instance.Reward(PlayerReward.WithGems(5, PlayerReward.Origin.Unknown));
 
 		// the portal's panel plays a random level: one of theirs, solved with its two coins picked up

@@ -21,9 +21,6 @@ namespace Soomla.Store
 			foreach (VirtualGood good in storeAssets.GetGoods()) {
 				itemsById[good.ItemId] = good;
 			}
-			foreach (VirtualCurrencyPack pack in storeAssets.GetCurrencyPacks()) {
-				itemsById[pack.ItemId] = pack;
-			}
 			Initialized = true;
 			return true;
 		}

@@ -51,18 +51,13 @@ namespace Soomla.Store
 		}
 	}
 
-	public abstract class VirtualCurrency : VirtualItem
+	// The game declares no currency and no currency pack: only the array types are named.
+	public abstract class VirtualCurrency
 	{
-		protected VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId)
-		{
-		}
 	}
 
-	public abstract class VirtualCurrencyPack : PurchasableVirtualItem
+	public abstract class VirtualCurrencyPack
 	{
-		protected VirtualCurrencyPack(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType)
-		{
-		}
 	}
 
 	public abstract class PurchaseType

@@ -107,7 +107,6 @@ namespace UnityEngine
 			Object asset = Load(path);
 			return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 	}
 
 	public static class Screen
@@ -131,6 +130,5 @@ namespace UnityEngine
 	public class UnityException : Exception
 	{
 		public UnityException() : base("A Unity Runtime error occurred!") { }
-		public UnityException(string message) : base(message) { }
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Serialization.Instantiate(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Serialization.Instantiate(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Instantiate(original); }
 

@@ -132,7 +132,6 @@ namespace UnityEngine
 
 		public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
 
-		public Rect rect { get { return new Rect(-0.5f * sizeDeltaValue.x, -0.5f * sizeDeltaValue.y, sizeDeltaValue.x, sizeDeltaValue.y); } }
 
 		public Vector2 anchoredPosition
 		{

@@ -41,7 +41,6 @@ namespace UnityEngine
 		{
 			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
 		}
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 		public float y { get { return yPosition; } set { yPosition = value; } }
 		public float width { get { return widthValue; } set { widthValue = value; } }
 		public float height { get { return heightValue; } set { heightValue = value; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
 		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }
@@ -85,12 +83,6 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
 		public void Expand(Vector3 amount) { extentsValue += amount * 0.5f; }
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lower = min, upper = max;
-			return point.x >= lower.x && point.x <= upper.x && point.y >= lower.y && point.y <= upper.y && point.z >= lower.z && point.z <= upper.z;
-		}
 
 		public Vector3 ClosestPoint(Vector3 point)
 		{
@@ -119,8 +111,6 @@ namespace UnityEngine
 		}
 
 		int mask;
-
-		public int value { get { return mask; } set { mask = value; } }
 
 		public static implicit operator int(LayerMask layerMask) { return layerMask.mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { mask = intVal }; }

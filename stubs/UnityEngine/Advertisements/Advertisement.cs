@@ -18,7 +18,6 @@ namespace UnityEngine.Advertisements
 		public static bool isSupported { get { return true; } }
 
 		public static bool IsReady() { return ready; }
-		public static bool IsReady(string placementId) { return ready; }
 
 		// The ad "plays" at once: the callback gets the result (Failed when no ad is ready).
 		public static void Show(string placementId = null, ShowOptions options = null)

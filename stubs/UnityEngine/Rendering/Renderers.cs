@@ -51,7 +51,6 @@ namespace UnityEngine
 		private bool ownsMaterial;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; ownsMaterial = false; } }
 
 		// As in Unity, the first read gives this renderer its own copy of the shared material.
 		public Material material {

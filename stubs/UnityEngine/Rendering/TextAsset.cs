@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.TextAsset (the engine is not here): a named block of bytes that the host registers.
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,6 +9,5 @@ namespace UnityEngine
 		public TextAsset(byte[] bytes) { content = (byte[])bytes.Clone(); }
 
 		public byte[] bytes { get { return (byte[])content.Clone(); } }
-		public string text { get { return Encoding.UTF8.GetString(content); } }
 	}
 }
