@@ -82,6 +82,8 @@ public static class CampaignSceneBuilder
 		video.button = video.GetComponent<Button>();
 		video.rewardAmountText = Text("Reward", video.transform);
 		Button("Settings", hud, () => Singleton<SettingsPopup>.Instance.Show());
+		Button("Facebook", hud, () => Player.Instance.LoginWithFacebook());
+		Button("Invite friends", hud, () => FBWrapper.Instance.InviteFriends("Come and play with me!"));
 		MessageInboxPanel inbox = BuildInbox(canvas, messages);
 		MessageInboxButton inboxButton = Button("Inbox", hud, inbox.GetComponent<Popup>().Show).gameObject.AddComponent<MessageInboxButton>();
 		inboxButton.messageService = messages;

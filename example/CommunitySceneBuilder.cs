@@ -36,6 +36,8 @@ public static class CommunitySceneBuilder
 		grid.templateItem = Button("Saved level", grid.transform).GetComponent<RectTransform>();
 		UI<Image>("Preview", grid.templateItem);
 		Button("Load level", create).gameObject.AddComponent<LoadLevelButton>().loadLevelSelection = grid;
+		Button("Nudge left", create, p.elementControlHelper.OnNudgeToLeftButtonClicked);
+		Button("Nudge right", create, p.elementControlHelper.OnNudgeToRightButtonClicked);
 
 		// Preparing the upload (after the test play reached the altar): hide elements, the validator's message, upload or go back
 		Transform prepare = UI("Prepare for upload UI", p.canvas, typeof(PrepareForUploadArea)).transform;

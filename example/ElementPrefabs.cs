@@ -47,7 +47,7 @@ public static class ElementPrefabs
 			}),
 			(ElementType.Altar, 2f, 1f, false, false, e => {
 				e.AddComponent<BoxCollider2D>().isTrigger = true;
-				e.AddComponent<AudioSource>();
+				e.AddComponent<AudioSource>().clip = Clip("Altar lift");
 				AltarConditionScript altar = e.AddComponent<AltarConditionScript>();
 				GameObject moving = Node("Moving altar", e.transform, typeof(Rigidbody2D), typeof(SliderJoint2D));
 				moving.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -91,6 +91,7 @@ public static class ElementPrefabs
 				bumper.surfaceCollider = e.AddComponent<EdgeCollider2D>();
 				bumper.surfaceCollider.points = new[] { new Vector2(-1f, 0.25f), new Vector2(1f, 0.25f) };
 				bumper.bumpSFX = e.AddComponent<AudioSource>();
+				bumper.bumpSFX.clip = Clip("Bump");
 			}),
 			(ElementType.FrictionPlatform, 3f, 0.5f, true, true, e => {
 				Box(e, 3f, 0.4f);
@@ -105,7 +106,9 @@ public static class ElementPrefabs
 			}),
 			(ElementType.GhostTotem, 1f, 2f, false, false, e => {
 				Totem(e);
-				e.AddComponent<GhostTotemScript>().ghostSFX = e.AddComponent<AudioSource>();
+				GhostTotemScript totem = e.AddComponent<GhostTotemScript>();
+				totem.ghostSFX = e.AddComponent<AudioSource>();
+				totem.ghostSFX.clip = Clip("Ghost");
 			}),
 			// the bounce totem: the one totem script no other element uses
 			(ElementType.ExplosionTotem, 1f, 2f, false, false, e => {
@@ -224,7 +227,11 @@ public static class ElementPrefabs
 		e.AddComponent<GravityShiftEffectScript>();
 		e.AddComponent<BounceEffectScript>();
 		e.AddComponent<DoorEffectScript>();
-		e.AddComponent<PortalEffectScript>();
+		// into a portal the ball darkens, fades out and takes the portal's tint; out of it, the reverse
+		PortalEffectScript portal = e.AddComponent<PortalEffectScript>();
+		portal.blackAnimation = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+		portal.alphaAnimation = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+		portal.additiveTintAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		OnCollisionFX fx = e.AddComponent<OnCollisionFX>();
 		fx.collisionSoundEffect = Clip("Hit");
 		fx.particleFX = Add<ParticleSystem>("Hit particles", e.transform);

@@ -80,8 +80,13 @@ public static class LevelSceneBuilder
 		p.landscapeElementsRoot = Node("Landscape elements", root.transform).transform;
 		p.layoutElementsRoot = Node("Layout elements", root.transform).transform;
 		p.solutionElementsRoot = Node("Solution elements", root.transform).transform;
-		GameObject auxiliar = Node("Auxiliar graphics root", root.transform);
-		auxiliar.tag = "AuxiliarGraphicsAreaTag";
+		// the auxiliary graphics root is made once and outlives scene loads, as BombScript's cache of it assumes
+		GameObject auxiliar = GameObject.FindGameObjectWithTag("AuxiliarGraphicsAreaTag");
+		if (auxiliar == null) {
+			auxiliar = Node("Auxiliar graphics root", null);
+			auxiliar.tag = "AuxiliarGraphicsAreaTag";
+			UnityEngine.Object.DontDestroyOnLoad(auxiliar);
+		}
 		p.auxiliarGraphicsRoot = auxiliar.transform;
 
 		p.gameController.soundPitchControl = root.GetComponent<SoundPitchConfiguration>();

@@ -1,5 +1,6 @@
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.iOS;
 
 // What the device tells about itself: region, language, platform and push token.
 public static class DeviceUtils {
@@ -32,13 +33,13 @@ public static class DeviceUtils {
 		}
 	}
 
-	// There is no push service in this build: nothing to ask the system for
 	public static void AskForPushPermissions() {
+		NotificationServices.RegisterForNotifications(NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
 	}
 
-	// The push service hands the token over once the player allowed notifications;
-	// there is no push service in this build, so there is no token.
+	// The push service hands the token over once the player allowed notifications: "" until then
 	public static string GetPushToken() {
-		return string.Empty;
+		byte[] token = NotificationServices.deviceToken;
+		return token == null ? string.Empty : System.BitConverter.ToString(token).Replace("-", "");
 	}
 }

@@ -19,7 +19,7 @@ public class GamePlayer
 		GamePlayer player = new GamePlayer();
 		player.BackendId = jsonObject["id"].str;
 		JSONObject lastCompletedLevelName = jsonObject["lastCompletedLevelName"];
-		player.LastCompletedLevelName = lastCompletedLevelName != null ? lastCompletedLevelName.str : null;
+		player.LastCompletedLevelName = lastCompletedLevelName != null ? lastCompletedLevelName.str : "";
 		JSONObject pictureURL = jsonObject["pictureURL"];
 		player.PictureURL = pictureURL != null ? pictureURL.str : null;
 		return player;

@@ -32,6 +32,7 @@ public class PlayButtonRestriction : BaseBehaviour
             disabledPlayButtonClickedEvent.AddListener(HandleOnPlayButtonClickedWithNoAttemptsLeft);
 
             RemainingAttemptsText.gameObject.SetActive(true);
+            HandleOnSolutionStateEntered();
         };
 
 

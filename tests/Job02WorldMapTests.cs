@@ -55,23 +55,27 @@ public class Job02WorldMapTests : GameTest
 	[Fact]
 	public void AFacebookFriendsLastCompletedLevelCarriesTheirPin()
 	{
-		// a friend who plays, known to the server with their Facebook id and progress
+		// a friend who plays, known to the server with their Facebook id and progress, after one who has finished no level
 		LocalFacebookUser savedUser = FB.LocalUser, friend = new LocalFacebookUser("3" + DateTime.Now.Ticks, "Friend", "friend@localhost");
+		LocalFacebookUser newcomer = new LocalFacebookUser("4" + DateTime.Now.Ticks, "Newcomer", "newcomer@localhost");
+		Server("/Player/SyncWithFacebook", "playerId", NewPlayer(), "FBUserId", newcomer.Id, "FBUserName", newcomer.Name, "fbFriendsUserIds", "[]", "email", newcomer.Email);
 		string friendId = NewPlayer();
 		Server("/Player/SyncWithFacebook", "playerId", friendId, "FBUserId", friend.Id, "FBUserName", friend.Name, "fbFriendsUserIds", "[]", "email", friend.Email);
 		Server("/Player/UpdateProgress", "playerId", friendId, "numGems", "0", "lastCompletedLevelName", "level2");
 		FB.LocalUser = new LocalFacebookUser("1" + DateTime.Now.Ticks, "Me", "me@localhost");
+		FB.TestFriends.Add(newcomer);
 		FB.TestFriends.Add(friend);
 		try {
 			LoadMapAndRegister();
 			Assert.Null(Mark("level2").GetComponentInChildren<FriendProgressMapMark>());
-			Player.Instance.LoginWithFacebook();
+			Press(Named<Button>("Facebook"));
 			Until(() => Mark("level2").GetComponentInChildren<FriendProgressMapMark>() != null);
 			Assert.Null(Mark("level1").GetComponentInChildren<FriendProgressMapMark>());
 		}
 		finally {
 			FB.LocalUser = savedUser;
 			FB.TestFriends.Remove(friend);
+			FB.TestFriends.Remove(newcomer);
 			FB.LogOut();
 		}
 	}

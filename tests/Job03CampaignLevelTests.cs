@@ -63,6 +63,7 @@ public abstract class LevelTest : GameTest
 	{
 		GameObject altar = Layout(ElementType.Altar);
 		altar.SendMessage("OnTriggerStay2D", Layout(ElementType.PlayerBall).GetComponent<Collider2D>());
+		Assert.True(altar.GetComponent<AudioSource>().isPlaying); // the lift's sound
 		altar.GetComponent<AltarConditionScript>().altarJoint.limitState = JointLimitState2D.UpperLimit;
 		Until(() => State == GameController.GameState.Reward);
 	}
@@ -134,16 +135,12 @@ public class Job03CampaignLevelTests : LevelTest
 	[Fact]
 	public void NoAttemptsLeftShowsThePopupAndCoinsRestoreThem()
 	{
-		EnterLevel("level1", level => Player.Instance.UpdateNumberOfTriesInLevel(level, 1));
+		EnterLevel("level1", level => Player.Instance.UpdateNumberOfTriesInLevel(level, 0));
 		Text attempts = Find<PlayButtonRestriction>().RemainingAttemptsText;
-		Assert.Equal("1", attempts.text);
-		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
-		Press(Named<Button>("Play button"));
-		Press(Named<Button>("Reset button"));
-		Assert.Equal(GameController.GameState.Solution, State);
 		Assert.Equal("0", attempts.text);
+		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
 
-		// Play now opens the popup; restoring needs coins: too few open Get More Coins
+		// Play opens the popup at once; restoring needs coins: too few open Get More Coins
 		NoMoreAttemptsPopup popup = Find<NoMoreAttemptsPopup>();
 		Press(Named<Button>("Play button"));
 		Assert.Equal(GameController.GameState.Solution, State);

@@ -59,6 +59,7 @@ public class Job05ElementsTests : LevelTest
 		ghost.SendMessage("OnTriggerEnter2D", ballCollider);
 		Assert.True(ballCollider.isTrigger);
 		Assert.Equal(0.5f, ball.GetComponent<SpriteRenderer>().color.a);
+		Assert.True(ghost.GetComponent<GhostTotemScript>().ghostSFX.isPlaying);
 		bounce.SendMessage("OnTriggerEnter2D", ballCollider);
 		Assert.Same(bounce.GetComponent<BounceTotemScript>().bounceMaterial, ballCollider.sharedMaterial);
 
@@ -80,6 +81,7 @@ public class Job05ElementsTests : LevelTest
 		BallAt(8f, 8.7f);
 		bumper.SendMessage("OnCollisionEnter2D", Hit(ballCollider, Vector2.zero, Vector2.up));
 		Assert.Equal(new Vector2(0f, 8f), ball.velocity);
+		Assert.True(bumper.GetComponent<BumperSurfaceScript>().bumpSFX.isPlaying);
 		ball.velocity = new Vector2(0f, -5f);
 		trampoline.SendMessage("OnCollisionEnter2D", Hit(ballCollider, new Vector2(0f, -5f), Vector2.up));
 		Assert.True(Animated(trampoline, "hitSurface"));
@@ -95,14 +97,16 @@ public class Job05ElementsTests : LevelTest
 	[Fact]
 	public void BombsPortalsAndCannonsActOnWhatTheyReach()
 	{
+		Play((ElementType.BombBall, 0f, 8f)); // a bomb in an earlier level scene
 		GameObject[] e = Play((ElementType.BombBall, 0f, 8f), (ElementType.DestructibleWall, 1.5f, 8f), (ElementType.Portal, -10f, 8f),
 			(ElementType.Cannon, 10f, 8f), (ElementType.DestructibleBall, 5f, 12f));
 		GameObject bomb = e[0], wall = e[1], portal = e[2], cannon = e[3], destructibleBall = e[4];
 
-		// the ball hits the bomb: it explodes, pushes the ball away and destroys the wall next to it
+		// the ball hits the bomb: it explodes (its blast in the auxiliary graphics root), pushes the ball away and destroys the wall next to it
 		BallAt(-1.2f, 8f);
 		bomb.SendMessage("OnCollisionEnter2D", Hit(ballCollider, new Vector2(1f, 0f), new Vector2(-1f, 0f)));
 		Assert.True(Animated(bomb, "activateBomb"));
+		Assert.Same(GameObject.Find("Auxiliar graphics root").transform, GameObject.Find("Explosion").transform.parent);
 		Assert.True(ball.velocity.x < 0f);
 		Assert.True(Animated(wall, "destroyObject"));
 
@@ -112,13 +116,15 @@ public class Job05ElementsTests : LevelTest
 		Assert.True(Animated(destructibleBall, "destroyObject"));
 		Assert.True(destructibleBall.GetComponent<ObjectPhysicalPropertiesController>().IsObjectDestroyed);
 
-		// a portal takes the ball to its pair
+		// a portal takes the ball to its pair: faded out on the way, fully seen again when it leaves
 		Transform from = portal.transform.GetChild(0), to = portal.transform.GetChild(1);
 		BallAt(from.position.x, from.position.y);
 		from.SendMessage("OnTriggerEnter2D", ballCollider);
 		Until(() => ((Vector2)ball.position - (Vector2)to.position).magnitude < 0.01f);
+		Assert.Equal(0f, ball.GetComponent<SpriteRenderer>().color.a);
 		BallAt(0f, 14f);
 		Until(() => !ball.GetComponent<PortalEffectScript>().isTravelling);
+		Assert.Equal(Color.white, ball.GetComponent<SpriteRenderer>().color);
 
 		// a cannon holds the ball at its center, then fires it along its barrel
 		BallAt(10f, 8f);

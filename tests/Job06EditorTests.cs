@@ -68,6 +68,13 @@ public class Job06EditorTests : CommunityTest
 		// five pillars from the palette; saved with its picture; a sixth is dropped by loading the saved level
 		foreach (Vector2 at in new[] { new Vector2(-2f, 3f), new Vector2(1f, 3f), new Vector2(4f, 3f), new Vector2(-2f, 0f), new Vector2(1f, 0f) })
 			Assert.InRange(((Vector2)PlaceFromPalette(ElementType.Pillar2x2, at).transform.position - at).magnitude, 0f, 0.2f); // snapped to the grid
+		// the nudge buttons move every element right, then back left
+		Transform pillar = placer.GetAllLayoutElements()[2].transform;
+		Vector2 placed = pillar.position;
+		Press(Named<Button>("Nudge right"));
+		Assert.True(pillar.position.x > placed.x);
+		Press(Named<Button>("Nudge left"));
+		Assert.InRange(((Vector2)pillar.position - placed).magnitude, 0f, 0.01f);
 		Press(Named<Button>("Save level"));
 		Assert.Equal("Level saved", Message);
 		Assert.Equal(7, Level.FromPath(file).layoutElements.Length);

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Job11FacebookTests : GameTest
@@ -18,7 +19,7 @@ public class Job11FacebookTests : GameTest
 		try {
 			string me = LoadMapAndRegister();
 			Player player = Player.Instance;
-			player.LoginWithFacebook();
+			Press(Named<Button>("Facebook"));
 			Until(() => player.IsLoggedInWithFacebook());
 			Assert.Equal(GameConfig.Instance.gemsRewardOnFacebookLogin, player.CurrentAmountGems());
 			Assert.Equal(FB.LocalUser.Id, Server("/Player/WithID", "playerId", me)["FBUserId"].str);
@@ -26,7 +27,7 @@ public class Job11FacebookTests : GameTest
 			// logging in again syncs again but rewards nothing
 			bool synced = false;
 			player.OnFacebookLoginCompletedEvent.AddListener(() => synced = true);
-			player.LoginWithFacebook();
+			Press(Named<Button>("Facebook"));
 			Until(() => synced);
 			Assert.Equal(GameConfig.Instance.gemsRewardOnFacebookLogin, player.CurrentAmountGems());
 
@@ -34,14 +35,14 @@ public class Job11FacebookTests : GameTest
 			FBWrapper.FBInviteRequest sent = null;
 			FBWrapper.Instance.OnInviteRequestEvent.AddListener(request => sent = request);
 			Console.SetOut(log);
-			FBWrapper.Instance.InviteFriends("Come and play");
+			Press(Named<Button>("Invite friends"));
 			Assert.Equal("[\"" + friend.Id + "\"]", sent.toUserIDsJSONString);
 			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
 			Until(() => watch.ElapsedMilliseconds > 500);
 			Assert.DoesNotContain("FBInvite", log.ToString());
 			// the control: as a player the server doesn't know, the same invite is posted and refused
 			player.DEBUG_SwitchBackendIdentifier("unknown");
-			FBWrapper.Instance.InviteFriends("Come and play");
+			Press(Named<Button>("Invite friends"));
 			Until(() => log.ToString().Contains("/FBInvite/Add : 404"));
 		}
 		finally {

@@ -1,4 +1,4 @@
-// Job 12, backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission answer is kept.
+// Job 12, backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission popup's "Yes!" sends the push token, the answer is kept.
 using UnityEngine;
 using Xunit;
 
@@ -15,13 +15,15 @@ public class Job12BackendSyncTests : GameTest
 		string udid = Singleton<AppSalesSDK>.Instance.GetOpenUDID();
 		Until(() => Player.Instance.AcknowledgedOpenUDID == udid);
 
-		// asked for push notifications (after an upload, as LevelUploader tells the player): "No" is kept
+		// asked for push notifications (after an upload, as LevelUploader tells the player): "Yes!" sends the device's token, and the answer is kept
 		Player.Instance.OnLevelUploaded();
 		GenericPopup popup = GenericPopup.Instance;
 		Assert.StartsWith("Do you want to receive push notifications?", popup.Title);
 		Assert.True(Showing(popup.popup));
-		Press(popup.CancelButton);
+		Press(popup.ConfirmButton);
 		Assert.True(Showing(popup.popup, "Hide"));
+		Until(() => { Frames(60); return Server("/Player/WithID", "playerId", id)["pushToken"] != null; }, 30);
+		Assert.Matches("^[0-9A-F]{64}$", Server("/Player/WithID", "playerId", id)["pushToken"].str);
 		Player.Instance.OnLevelUploaded();
 		Assert.True(Showing(popup.popup, "Hide"));
 

@@ -159,7 +159,7 @@ class Store
 
 	public object PlayerJson(PlayerRecord p)
 	{
-		return new { id = p.Id, p.FBUserId, p.FBUserName, lastCompletedLevelName = p.LastCompletedLevelName, numGems = p.NumGems };
+		return new { id = p.Id, p.FBUserId, p.FBUserName, lastCompletedLevelName = p.LastCompletedLevelName, numGems = p.NumGems, pushToken = p.PushToken };
 	}
 
 	public object LevelJson(LevelRecord level, string host)

@@ -444,6 +444,7 @@ namespace UnityEngine
 			Random.generator = new System.Random(0);
 			Physics2D.gravity = new Vector2(0f, -9.81f);
 			Input.Reset();
+			iOS.NotificationServices.Reset();
 		}
 	}
 }
