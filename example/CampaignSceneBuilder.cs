@@ -103,6 +103,7 @@ public static class CampaignSceneBuilder
 	static MessageInboxPanel BuildInbox(Transform canvas, MessageService messages)
 	{
 		MessageInboxPanel inbox = UI("Inbox Panel", canvas, typeof(Popup), typeof(BetterToggleGroup), typeof(MessageInboxPanel)).GetComponent<MessageInboxPanel>();
+		PopupClips(inbox.gameObject);
 		inbox.messageService = messages;
 		inbox.toggleGroup = inbox.GetComponent<BetterToggleGroup>();
 		inbox.YouHaveNoMessagesRoot = Text("You Have No Messages", inbox.transform, "No messages").GetComponent<RectTransform>();

@@ -17,6 +17,7 @@ public static class CommunityPanelBuilder
 		GameObject panelObject = UI("Community Panel", canvas, typeof(WorldPanel), typeof(CreatedLocalLevelsGetter), typeof(CreatedLiveLevelsJSONGetter));
 		WorldPanel panel = panelObject.GetComponent<WorldPanel>();
 		Popup popup = panelObject.GetComponent<Popup>();
+		PopupClips(panelObject);
 		panel.localLevelsGetter = panelObject.GetComponent<CreatedLocalLevelsGetter>();
 		panel.liveLevelsGetter = panelObject.GetComponent<CreatedLiveLevelsJSONGetter>();
 

@@ -80,7 +80,7 @@ public static class CommunitySceneBuilder
 		fromDefault.onClick.AddListener(scene.GoToDefaultLevel);
 	}
 
-	public static void BuildSolveScene()
+	public static void BuildSolveScene(bool autoPlay)
 	{
 		LevelSceneParts p = LevelSceneBuilder.BuildLevelScene();
 		MessageOverlay(p);
@@ -89,6 +89,7 @@ public static class CommunitySceneBuilder
 		// The reward screen, shown when the level is solved: like or dislike the level (the liker, a scene root, keeps itself alive
 		// until the server answered), play the next level of the portal for its coin cost, or go back to the map
 		Popup reward = UI("Reward screen", p.canvas, typeof(Animator), typeof(Popup), typeof(GameControlerStateTransitionEvent)).GetComponent<Popup>();
+		PopupClips(reward.gameObject);
 		GameControlerStateTransitionEvent onSolved = reward.GetComponent<GameControlerStateTransitionEvent>();
 		onSolved.transitionType = GameController.GameStateTransitionType.OnEnter;
 		onSolved.targetState = GameController.GameState.Reward;
@@ -112,6 +113,7 @@ public static class CommunitySceneBuilder
 		scene.gameController = p.gameController;
 		scene.elementPlacer = p.elementPlacer;
 		scene.defaultLevelAsset = LevelSceneBuilder.CampaignLevelAsset("level1");
+		scene.DEBUGautoPlay = autoPlay;
 	}
 
 	// The overlay the community scenes show their messages in ("Level saved", connection problems, no levels found)

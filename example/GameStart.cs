@@ -3,13 +3,14 @@ using UnityEngine;
 
 public static class GameStart
 {
-	public static void Register(string dataPath, string saveFolder)
+	// autoPlay: the level scenes' autoplay box ticked (a level scene started on its own plays its default level with every hint placed)
+	public static void Register(string dataPath, string saveFolder, bool autoPlay = false)
 	{
 		EngineHost.SetPaths(dataPath, saveFolder);
 		Prefabs.Register();
 		EngineHost.RegisterScene("CampaignScene", CampaignSceneBuilder.Build);
-		EngineHost.RegisterScene("CampaignLevelScene", LevelSceneBuilder.BuildCampaignLevelScene);
+		EngineHost.RegisterScene("CampaignLevelScene", () => LevelSceneBuilder.BuildCampaignLevelScene(autoPlay));
 		EngineHost.RegisterScene("CommunityLevelCreateScene", CommunitySceneBuilder.BuildCreateScene);
-		EngineHost.RegisterScene("CommunityLevelSolveScene", CommunitySceneBuilder.BuildSolveScene);
+		EngineHost.RegisterScene("CommunityLevelSolveScene", () => CommunitySceneBuilder.BuildSolveScene(autoPlay));
 	}
 }

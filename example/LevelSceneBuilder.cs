@@ -293,7 +293,7 @@ public static class LevelSceneBuilder
 		Button("Map", popup.transform, p.popupManager.ShowExitToWorldMapPopup);
 	}
 
-	public static void BuildCampaignLevelScene()
+	public static void BuildCampaignLevelScene(bool autoPlay)
 	{
 		LevelSceneParts p = BuildLevelScene();
 		AddSolveParts(p);
@@ -306,6 +306,7 @@ public static class LevelSceneBuilder
 		scene.elementPlacer = p.elementPlacer;
 		scene.toggleElementDrawerButton = p.toggleElementDrawerButton;
 		scene.defaultLevelAsset = CampaignLevelAsset("level1");
+		scene.autoPlay = autoPlay;
 	}
 
 	// A campaign level file: the level scenes' default level when no level was handed on
@@ -317,6 +318,7 @@ public static class LevelSceneBuilder
 	static Popup PopupObject(string name, Transform parent)
 	{
 		Popup popup = UI(name, parent, typeof(Animator), typeof(Popup)).GetComponent<Popup>();
+		PopupClips(popup.gameObject);
 		popup.sfxPlayer = SfxPlayer(popup.gameObject);
 		return popup;
 	}

@@ -14,7 +14,10 @@ public static class Prefabs
 		EngineHost.RegisterResource("Singletons", Prefab("Singletons", typeof(ApplicationManager), typeof(GameConfig), typeof(Player),
 			typeof(CommunityLevelDownloader), typeof(CommunityLevelIterator)));
 		EngineHost.RegisterResource("Popup canvas", Prefab("Popup canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PopupCanvas)));
-		EngineHost.RegisterResource("Loading Screen Canvas", Prefab("Loading Screen Canvas", typeof(RectTransform), typeof(LoadingScreen)));
+		// the loading screen's turning clip loops while it is shown, telling it at the end of each turn
+		GameObject loading = Prefab("Loading Screen Canvas", typeof(RectTransform), typeof(LoadingScreen));
+		EngineHost.SetClipEvents(loading.GetComponent<Animator>(), "Show", true, "FinishedRotating");
+		EngineHost.RegisterResource("Loading Screen Canvas", loading);
 
 		// Generic Popup: a title and the yes/no buttons calling the popup's answers
 		GenericPopup generic = PopupPrefab("Generic Popup", typeof(GenericPopup)).GetComponent<GenericPopup>();
@@ -52,6 +55,8 @@ public static class Prefabs
 
 	static GameObject PopupPrefab(string name, Type component)
 	{
-		return Prefab(name, typeof(RectTransform), typeof(Popup), component);
+		GameObject popup = Prefab(name, typeof(RectTransform), typeof(Popup), component);
+		PopupClips(popup);
+		return popup;
 	}
 }

@@ -58,6 +58,13 @@ public static class SceneKit
 		return Node(name, holder.transform, components);
 	}
 
+	// A popup's clips (on the Animator that Popup requires): Show and Hide each send PopupAnimationDidStart as they start and PopupAnimationDidFinsh as they end
+	public static void PopupClips(GameObject popup)
+	{
+		foreach (string state in new[] { "Show", "Hide" })
+			EngineHost.SetClipEvents(popup.GetComponent<Animator>(), state, false, "PopupAnimationDidStart", "PopupAnimationDidFinsh");
+	}
+
 	// A silent sound of the given length (no sound is played here)
 	public static AudioClip Clip(string name, float seconds = 0.2f)
 	{

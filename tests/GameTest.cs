@@ -23,11 +23,11 @@ public abstract class GameTest : IDisposable
 		StartGame();
 	}
 
-	// Every object gone, the paths, prefabs and scenes registered anew
-	void StartGame()
+	// Every object gone, the paths, prefabs and scenes registered anew (autoPlay: as the example's --autoplay)
+	protected void StartGame(bool autoPlay = false)
 	{
 		EngineHost.Reset();
-		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder);
+		GameStart.Register(Path.Combine(Root, "Assets"), SaveFolder, autoPlay);
 	}
 
 	// The game quit and started again on the same device (save folder): every object gone, the map loaded afresh

@@ -1,4 +1,5 @@
 // Job 4, hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -48,6 +49,12 @@ public class Job04HintsTests : LevelTest
 		finally {
 			Advertisement.SetTestResult(false, ShowResult.Failed);
 		}
+
+		// a hinted element dragged back to the remove area: the drawer offers the two that the level's four leave, no more
+		Drag(placer.GetAllSolutionElements()[0].transform.position, Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2f, Screen.height - 5f, 0f)));
+		Frames(1);
+		Assert.Equal("2", Find<ToggleElementDrawerButton>().numberAvailableElementsText.text);
+		Assert.Equal(2, Object.FindObjectsOfType<ElementSelectionButton>().Sum(button => button.NumAvailableElements));
 
 		// enough coins buy the hint
 		Player.Instance.Reward(PlayerReward.WithGems(15, PlayerReward.Origin.Unknown));

@@ -72,6 +72,10 @@ public class Job05ElementsTests : LevelTest
 		button.SendMessage("OnCollisionEnter2D", Hit(ballCollider, new Vector2(0f, -3f), Vector2.up));
 		Assert.Equal(-2f, doorJoint.motor.motorSpeed);
 		Assert.True(Animated(button, "buttonActivate"));
+		// its press clip ends and re-arms it: a second hit opens the door again
+		Frames(1);
+		button.SendMessage("OnCollisionEnter2D", Hit(ballCollider, new Vector2(0f, -3f), Vector2.up));
+		Assert.Equal(2f, doorJoint.motor.motorSpeed);
 
 		// speed panel: a push along it; bumper: a bump off its surface; trampoline: its spring; friction: the ball slowed and held
 		BallAt(4f, 8.5f);

@@ -28,11 +28,10 @@ public class Job07CommunityPanelTests : GameTest
 		string localPath = GameConfig.Instance.GetLocalLevelCommunityPathForPortal(local, first);
 		local.ToPath(localPath);
 
-		// the first portal's mark opens the panel; its show animation starts (the animation's event) and the ranks update
+		// the first portal's mark opens the panel; as its show animation starts the ranks update
 		WordMapMPPortalMark mark = UnityEngine.Object.FindObjectsOfType<WordMapMPPortalMark>().First(m => m.portalType == MultiplayerPortal.PortalType.First);
 		Press(mark.GetComponent<Button>());
 		WorldPanel panel = mark.worldPanel;
-		panel.SendMessage("PopupAnimationDidStart");
 		CommunityRankSwitchButton[] ranks = panel.GetComponentsInChildren<CommunityRankSwitchButton>();
 		Assert.Equal(new[] { "Rank 1", "Rank 2", "Locked" }, ranks.Select(r => r.text.text));
 		Assert.Equal(new[] { true, true, false }, ranks.Select(r => r.toggle.interactable));

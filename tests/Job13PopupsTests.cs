@@ -31,16 +31,18 @@ public class Job13PopupsTests : GameTest
 		for (int second = 0; second <= track.length; second++) EngineHost.Step(1f);
 		Assert.True(music.isPlaying && music.clip != track);
 
-		// into a level and back: the loading screen covers the change, the exit popup leads to the map
+		// into a level and back: the loading screen covers each change and hides once the scene is there; the exit popup leads to the map
 		Press(Named<WorldMapSPLevelMark>("level1").markButton);
 		Assert.True(Showing(LoadingScreen.Instance));
 		Until(() => Application.loadedLevelName == "CampaignLevelScene");
 		Frames(2);
-		LoadingScreen.Instance.SendMessage("FinishedRotating"); // the animation's event at the end of its turn
 		Assert.True(Showing(LoadingScreen.Instance, "Hide"));
 		Press(Find<ExitLevelButton>().GetComponent<Button>());
 		Assert.Equal("Exit to the world map?", GenericPopup.Instance.Title);
 		Press(GenericPopup.Instance.ConfirmButton);
+		Assert.True(Showing(LoadingScreen.Instance));
 		Until(() => Application.loadedLevelName == "CampaignScene");
+		Frames(2);
+		Assert.True(Showing(LoadingScreen.Instance, "Hide"));
 	}
 }

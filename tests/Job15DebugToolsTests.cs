@@ -1,10 +1,10 @@
-// Job 15, the world map's debug tools: switch the player id, reset the solved community levels, play a level by id.
+// Job 15, debug tools: the world map's (switch the player id, reset the solved community levels, play a level by id) and autoplay in a level scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job15DebugToolsTests : GameTest
+public class Job15DebugToolsTests : LevelTest
 {
 	[Fact]
 	public void SwitchedPlayerGetsSolvedLevelsResetAndPlaysALevelById()
@@ -28,6 +28,19 @@ public class Job15DebugToolsTests : GameTest
 		Type(Find<PlayLevelWithIDButton>(), level);
 		Until(() => Application.loadedLevelName == "CommunityLevelSolveScene");
 		Assert.Equal(level, ApplicationManager.Instance.LastSceneTransition.Level.backendIdentifier);
+	}
+
+	[Fact]
+	public void AutoplayPlaysTheLevelWithEveryHintToTheAltar()
+	{
+		// the level scene started on its own with its autoplay box ticked: its default level, every hint placed, played
+		StartGame(autoPlay: true);
+		Load("CampaignLevelScene");
+		Level level = Find<LevelManager>().CurrentLevel;
+		Assert.Equal(GameController.GameState.Play, State);
+		Assert.Equal(level.solutionElements.Length, Find<ElementPlacer>().GetNumSolutionElements());
+		ReachAltar();
+		Assert.True(Player.Instance.IsCampaignLevelFinished(level));
 	}
 
 	// The player taps the tool's button, types into the field it opens and ends the edit

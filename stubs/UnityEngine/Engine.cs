@@ -234,10 +234,15 @@ namespace UnityEngine
 			if (result is System.Collections.IEnumerator routine) StartCoroutine(behaviour, routine);
 		}
 
+		// Again while Starts add behaviours (a scene's Start building its level), so that theirs run before any Update too
 		static void RunStarts()
 		{
-			foreach (MonoBehaviour behaviour in behaviours.ToArray())
-				if (behaviour.live && !behaviour.destroyed) StartIfNeeded(behaviour);
+			for (int count = -1; count != behaviours.Count; )
+			{
+				count = behaviours.Count;
+				foreach (MonoBehaviour behaviour in behaviours.ToArray())
+					if (behaviour.live && !behaviour.destroyed) StartIfNeeded(behaviour);
+			}
 		}
 
 		// One frame, in Unity's order
@@ -283,8 +288,11 @@ namespace UnityEngine
 				if (behaviour.live && !behaviour.destroyed) Call(behaviour, behaviour.messages.update);
 			}
 			ResumeCoroutines(WaitKind.Frame);
+			Animator.PlayClips();
 			foreach (MonoBehaviour behaviour in behaviours.ToArray())
 				if (behaviour.live && behaviour.started && !behaviour.destroyed) Call(behaviour, behaviour.messages.lateUpdate);
+			// destroyed before the end of the frame (Unity's rendering), so end-of-frame coroutines see them gone
+			RunPendingDestroys();
 			ResumeCoroutines(WaitKind.EndOfFrame);
 
 			RunPendingDestroys();

@@ -31,8 +31,15 @@ namespace UnityEngine
 			Object.DontDestroyOnLoad(asset);
 		}
 
-		// One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, deferred destroys, queued scene loads
+		// One frame: Start, FixedUpdate, Update, coroutines, animation events, LateUpdate, deferred destroys, end of frame, queued scene loads
 		public static void Step(float deltaTime = 1f / 60f) { Engine.Step(deltaTime); }
+
+		// The animation events (method names, in their order) that the clip of the animator's state sends as the state is
+		// entered, the state being taken as finished at once; a looping clip sends them every frame while its state lasts
+		public static void SetClipEvents(Animator animator, string state, bool looping, params string[] events)
+		{
+			animator.clips[state] = (looping, events);
+		}
 
 		// Sends OnApplicationQuit, as Unity does when the player quits
 		public static void Quit() { Engine.Quit(); }
