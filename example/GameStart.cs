@@ -8,7 +8,8 @@ public static class GameStart
 	public const int ElementControlsLayer = 12;
 	public static readonly int BackgroundLayer = LayerMask.NameToLayer("Ignore Raycast");
 
-	public static void Register(string dataPath, string saveFolder)
+	// autoPlay: the level scenes' autoplay box ticked (a level scene started on its own plays its default level with every hint placed)
+	public static void Register(string dataPath, string saveFolder, bool autoPlay = false)
 	{
 		for (int layer = 0; layer < 32; layer++) {
 			Physics2D.IgnoreLayerCollision(ElementControlsLayer, layer);
@@ -17,8 +18,8 @@ public static class GameStart
 		EngineHost.SetPaths(dataPath, saveFolder);
 		Prefabs.Register();
 		EngineHost.RegisterScene("CampaignScene", CampaignSceneBuilder.Build);
-		EngineHost.RegisterScene("CampaignLevelScene", LevelSceneBuilder.BuildCampaignLevelScene);
+		EngineHost.RegisterScene("CampaignLevelScene", () => LevelSceneBuilder.BuildCampaignLevelScene(autoPlay));
 		EngineHost.RegisterScene("CommunityLevelCreateScene", CommunitySceneBuilder.BuildCreateScene);
-		EngineHost.RegisterScene("CommunityLevelSolveScene", CommunitySceneBuilder.BuildSolveScene);
+		EngineHost.RegisterScene("CommunityLevelSolveScene", () => CommunitySceneBuilder.BuildSolveScene(autoPlay));
 	}
 }

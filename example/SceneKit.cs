@@ -58,6 +58,14 @@ public static class SceneKit
 		return Node(name, holder.transform, components);
 	}
 
+	// A popup's clips (on the Animator that Popup requires): Show sends PopupAnimationDidStart as it starts and PopupAnimationDidFinsh
+	// as it ends; Hide is Show played backwards, its events in the reverse order (Popup takes the first as the hide's start)
+	public static void PopupClips(GameObject popup)
+	{
+		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Show", false, "PopupAnimationDidStart", "PopupAnimationDidFinsh");
+		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Hide", false, "PopupAnimationDidFinsh", "PopupAnimationDidStart");
+	}
+
 	// A silent sound of the given length (no sound is played here)
 	public static AudioClip Clip(string name, float seconds = 0.2f)
 	{
