@@ -14,9 +14,9 @@ public static class Prefabs
 		EngineHost.RegisterResource("Singletons", Prefab("Singletons", typeof(ApplicationManager), typeof(GameConfig), typeof(Player),
 			typeof(CommunityLevelDownloader), typeof(CommunityLevelIterator)));
 		EngineHost.RegisterResource("Popup canvas", Prefab("Popup canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PopupCanvas)));
-		// the loading screen's turning clip loops while it is shown, telling it at the end of each turn
+		// the loading screen's turning clip loops while it is shown, telling it at the end of each turn (half a second)
 		GameObject loading = Prefab("Loading Screen Canvas", typeof(RectTransform), typeof(LoadingScreen));
-		EngineHost.SetClipEvents(loading.GetComponent<Animator>(), "Show", true, "FinishedRotating");
+		EngineHost.SetClipEvents(loading.GetComponent<Animator>(), "Show", 0.5f, "FinishedRotating");
 		EngineHost.RegisterResource("Loading Screen Canvas", loading);
 
 		// Generic Popup: a title and the yes/no buttons calling the popup's answers

@@ -62,8 +62,8 @@ public static class SceneKit
 	// as it ends; Hide is Show played backwards, its events in the reverse order (Popup takes the first as the hide's start)
 	public static void PopupClips(GameObject popup)
 	{
-		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Show", false, "PopupAnimationDidStart", "PopupAnimationDidFinsh");
-		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Hide", false, "PopupAnimationDidFinsh", "PopupAnimationDidStart");
+		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Show", 0f, "PopupAnimationDidStart", "PopupAnimationDidFinsh");
+		EngineHost.SetClipEvents(popup.GetComponent<Animator>(), "Hide", 0f, "PopupAnimationDidFinsh", "PopupAnimationDidStart");
 	}
 
 	// A silent sound of the given length (no sound is played here)

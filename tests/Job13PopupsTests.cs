@@ -35,14 +35,12 @@ public class Job13PopupsTests : GameTest
 		Press(Named<WorldMapSPLevelMark>("level1").markButton);
 		Assert.True(Showing(LoadingScreen.Instance));
 		Until(() => Application.loadedLevelName == "CampaignLevelScene");
-		Frames(2);
-		Assert.True(Showing(LoadingScreen.Instance, "Hide"));
+		Until(() => Showing(LoadingScreen.Instance, "Hide")); // at the end of its turn
 		Press(Find<ExitLevelButton>().GetComponent<Button>());
 		Assert.Equal("Exit to the world map?", GenericPopup.Instance.Title);
 		Press(GenericPopup.Instance.ConfirmButton);
 		Assert.True(Showing(LoadingScreen.Instance));
 		Until(() => Application.loadedLevelName == "CampaignScene");
-		Frames(2);
-		Assert.True(Showing(LoadingScreen.Instance, "Hide"));
+		Until(() => Showing(LoadingScreen.Instance, "Hide"));
 	}
 }

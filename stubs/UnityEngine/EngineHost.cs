@@ -35,10 +35,10 @@ namespace UnityEngine
 		public static void Step(float deltaTime = 1f / 60f) { Engine.Step(deltaTime); }
 
 		// The animation events (method names, in their order) that the clip of the animator's state sends as the state is
-		// entered, the state being taken as finished at once; a looping clip sends them every frame while its state lasts
-		public static void SetClipEvents(Animator animator, string state, bool looping, params string[] events)
+		// entered, the state being taken as finished at once; a looping clip (turn: the seconds of a turn) sends them at the end of each turn while its state lasts
+		public static void SetClipEvents(Animator animator, string state, float turn, params string[] events)
 		{
-			animator.clips[state] = (looping, events);
+			animator.clips[state] = (turn, events);
 		}
 
 		// Sends OnApplicationQuit, as Unity does when the player quits

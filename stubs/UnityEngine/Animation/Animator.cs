@@ -17,8 +17,10 @@ namespace UnityEngine
 		static readonly List<Animator> playing = new List<Animator>();
 
 		private string currentState;
-		// Set by the host: for a state, the events its clip sends in their order, and whether the clip loops
-		internal Dictionary<string, (bool looping, string[] events)> clips = new Dictionary<string, (bool, string[])>();
+		// Seconds into the current turn of a looping clip
+		private float turnTime;
+		// Set by the host: for a state, the events its clip sends in their order, and the length of a turn of a looping clip (0: it plays once)
+		internal Dictionary<string, (float turn, string[] events)> clips = new Dictionary<string, (float, string[])>();
 
 		// Nothing reads the parameters, so they are not kept.
 		public void SetBool(string name, bool value) { }
@@ -27,6 +29,7 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			currentState = name;
+			turnTime = 0f;
 			if (clips.ContainsKey(name) && !playing.Contains(this)) playing.Add(this);
 		}
 
@@ -35,18 +38,19 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex) { return false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = currentState }; }
 
-		// After Update, as Unity animates: each entered state's clip sends its events (SendMessage) at once, a looping one every frame
+		// After Update, as Unity animates: each entered state's clip sends its events (SendMessage) at once, a looping one at the end of each turn
 		internal static void PlayClips()
 		{
 			foreach (Animator animator in playing.ToArray())
 			{
 				string state = animator.currentState;
-				(bool looping, string[] events) clip;
+				(float turn, string[] events) clip;
 				if (animator.destroyed || !animator.clips.TryGetValue(state, out clip)) playing.Remove(animator);
-				else if (animator.isActiveAndEnabled)
+				else if (animator.isActiveAndEnabled && (animator.turnTime += Time.deltaTime) >= clip.turn)
 				{
+					animator.turnTime -= clip.turn;
 					foreach (string name in clip.events) animator.SendMessage(name);
-					if (!clip.looping && animator.currentState == state) playing.Remove(animator);
+					if (clip.turn == 0f && animator.currentState == state) playing.Remove(animator);
 				}
 			}
 		}
