@@ -124,7 +124,7 @@ public static class ElementPrefabs
 				RockButtonScript button = e.AddComponent<RockButtonScript>();
 				button.buttonActivationCollider = (BoxCollider2D)Trigger(Box(Node("Activation", e.transform), 1.4f, 0.2f), new Vector2(0f, 0.3f));
 				button.buttonMovementPS = Add<ParticleSystem>("Particles", e.transform);
-				EngineHost.SetClipEvents(e.GetComponent<Animator>(), "buttonActivate", 0f, "ReenableAnimation"); // its press clip re-arms it at its end
+				EngineHost.SetClipEvents(e.GetComponent<Animator>(), "buttonActivate", 0f, "ReenableAnimation"); // its press clip (on the Animator the script requires) re-arms it at its end
 			}),
 			(ElementType.DoorObject, 0.5f, 3f, true, true, e => {
 				DoorObjectScript door = e.AddComponent<DoorObjectScript>();

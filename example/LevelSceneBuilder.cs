@@ -67,7 +67,7 @@ public static class LevelSceneBuilder
 		GameObject root = p.root;
 		p.gameController = root.GetComponent<GameController>();
 		p.levelManager = root.GetComponent<LevelManager>();
-		p.elementPlacer = root.GetComponent<ElementPlacer>();
+		p.elementPlacer = root.GetComponent<ElementPlacer>(); // added with LevelManager, which requires it
 		p.prefabManager = root.GetComponent<PrefabManager>();
 		p.selectionManager = root.GetComponent<SelectionManager>();
 		p.goalController = root.GetComponent<GoalController>();
