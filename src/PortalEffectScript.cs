@@ -153,6 +153,8 @@ public class PortalEffectScript : MonoBehaviour
                 rigidbodyPhysicalController.IsPortalActive = false;
 
                 source.objectExitedPortal();
+
+                yield break;
             }
         }
         else

@@ -129,6 +129,13 @@ public class Job05ElementsTests : LevelTest
 		BallAt(0f, 14f);
 		Until(() => !ball.GetComponent<PortalEffectScript>().isTravelling);
 		Assert.Equal(Color.white, ball.GetComponent<SpriteRenderer>().color);
+		// a ball that leaves the portal's pull before it is drawn in stays where it went, the portal shut down again
+		BallAt(from.position.x, from.position.y);
+		from.SendMessage("OnTriggerEnter2D", ballCollider);
+		BallAt(0f, 14f);
+		Frames(60);
+		Assert.Equal(new Vector2(0f, 14f), ball.position);
+		Assert.False(ball.GetComponent<PortalEffectScript>().isTravelling);
 
 		// a cannon holds the ball at its center, then fires it along its barrel
 		BallAt(10f, 8f);
