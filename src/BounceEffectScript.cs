@@ -88,6 +88,7 @@ public class BounceEffectScript : MonoBehaviour
 
         AssociatedTotem = totem;
         AssociatedTotem.ActivateEffect(this);
+        objectCollider.sharedMaterial = AssociatedTotem.bounceMaterial;
 
         if(!isEffectActive)
         {
