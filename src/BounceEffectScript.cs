@@ -64,6 +64,7 @@ public class BounceEffectScript : MonoBehaviour
     {
         isInPlayMode = false;
         isEffectActive = false;
+        effectTime = 0.0f;
 
         objectCollider.sharedMaterial = oldColliderMaterial;
         objectRenderer.color = Color.white;

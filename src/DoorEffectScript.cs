@@ -51,6 +51,7 @@ public class DoorEffectScript : MonoBehaviour
 
         isInPlayMode = false;
         isEffectActive = false;
+        effectTime = 0.0f;
 
         AssociatedTotem = null;
 

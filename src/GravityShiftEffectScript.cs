@@ -39,6 +39,7 @@ public class GravityShiftEffectScript : MonoBehaviour {
 	private void resetForSandboxMode(){
 		isInPlayMode = false;
 		isEffectActive = false;
+		effectTime = 0;
 
 		AssociatedTotem = null;
 
