@@ -40,11 +40,11 @@ public class OnCollisionFX : MonoBehaviour {
 
 	void OnCollisionEnter2D( Collision2D collisionObject  )
 	{
-		if(  collisionSoundEffect != null && collisionObject.rigidbody != null )
+		if( collisionObject.rigidbody != null )
 		{
 			//Check relative velocity
 			float relativeSqrSpeed = collisionObject.relativeVelocity.sqrMagnitude;
-			if( relativeSqrSpeed >= sqrSpeedAudioThreshold  )
+			if( collisionSoundEffect != null && relativeSqrSpeed >= sqrSpeedAudioThreshold  )
 			{
 				//Restart clip from the beginning
 				myAudioSource.pitch = Random.Range( minPitch, maxPitch );
