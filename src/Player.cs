@@ -547,10 +547,10 @@ public class Player : Singleton<Player> {
 
 	private IEnumerator SaveToDiskDelayed() {
 		yield return new WaitForSeconds(1.0f); // Wait and save once
+		this.saveWhenPossibleCurrentRoutine = null;
 		if(this.saveWhenPossible){
 			SaveToDisk();
 		}
-		this.saveWhenPossibleCurrentRoutine = null;
 	}
 
 	#endregion
