@@ -18,4 +18,21 @@ public static class DictionaryExtensions {
 			dictionary.Add(key, rd.DeserializeInt());
 		}
 	}
+
+	public static void Serialize(this Dictionary<string, PlayerReward> dictionary, RawSerializer rs) {
+		rs.Serialize(dictionary.Count);
+		foreach (var kvp in dictionary) {
+			rs.Serialize(kvp.Key);
+			rs.Serialize(kvp.Value.Gems);
+		}
+	}
+
+	public static void Deserialize(this Dictionary<string, PlayerReward> dictionary, RawDeserializer rd) {
+		dictionary.Clear();
+		int n = rd.DeserializeInt();
+		for (int i = 0; i < n; i++) {
+			string key = rd.DeserializeString();
+			dictionary.Add(key, new PlayerReward(rd.DeserializeUInt(), PlayerReward.Origin.CommunityLikes));
+		}
+	}
 }

@@ -276,7 +276,7 @@ public class Player : Singleton<Player> {
 		}
 	}
 
-	const  int serializeVersion = 14;
+	const  int serializeVersion = 15;
 
 	/// <summary>
 	/// Saves to disk.

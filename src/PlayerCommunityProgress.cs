@@ -37,6 +37,7 @@ public class PlayerCommunityProgress : BaseBehaviour {
 		CreatedLiveLevelResults.Serialize(rs);
 		numCreatedLiveLevelsInMultiplayerPortal.Serialize (rs);
 		numAvailableSlotsInMultiplayerPortal.Serialize (rs);
+		CreatedLevelsUncollectedRewards.Serialize (rs);
 	}
 
 	public void Deserialize(RawDeserializer rd, int deserializeVersion) {
@@ -51,6 +52,10 @@ public class PlayerCommunityProgress : BaseBehaviour {
 		} else {
 			numCreatedLiveLevelsInMultiplayerPortal.Deserialize(rd);
 			numAvailableSlotsInMultiplayerPortal.Deserialize (rd);
+		}
+		// Version 15 : the rewards for likes not collected yet
+		if (deserializeVersion >= 15) {
+			CreatedLevelsUncollectedRewards.Deserialize (rd);
 		}
 	}
 
