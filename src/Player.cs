@@ -594,6 +594,7 @@ public class Player : Singleton<Player> {
 		FBWrapper.FBUser fbUser = fbUserRoutine.Value;
 		if (fbUser == null) {
 			AGLog.sLogError (AGLog.Topic.Facebook, "GetCurrentFBUser failed to retrieve a user");
+			OnFacebookLoginFailedEvent.Invoke ();
 			yield break;
 		}
 
@@ -603,6 +604,7 @@ public class Player : Singleton<Player> {
 		List<FBWrapper.FBUser> fbFriends = fbFriendsRoutine.Value;
 		if (fbFriends == null) {
 			AGLog.sLogError (AGLog.Topic.Facebook, "GetCurrentFBUser failed friends");
+			OnFacebookLoginFailedEvent.Invoke ();
 			yield break;
 		}
 

@@ -1,4 +1,4 @@
-// Job 11, Facebook: log in, the one-time login reward, the sync to /Player/SyncWithFacebook, an invite to /FBInvite/Add.
+// Job 11, Facebook: a failed sync reported, log in, the one-time login reward, the sync to /Player/SyncWithFacebook, an invite to /FBInvite/Add.
 using System;
 using System.IO;
 using Facebook.Unity;
@@ -19,6 +19,12 @@ public class Job11FacebookTests : GameTest
 		try {
 			string me = LoadMapAndRegister();
 			Player player = Player.Instance;
+			// a sync forced from the debug tools before logging in: the user can't be read, and the login is reported failed
+			bool failed = false;
+			player.OnFacebookLoginFailedEvent.AddListener(() => failed = true);
+			Press(Named<Button>("Force FB Sync"));
+			Until(() => failed);
+
 			Press(Named<Button>("Facebook"));
 			Until(() => player.IsLoggedInWithFacebook());
 			Assert.Equal(GameConfig.Instance.gemsRewardOnFacebookLogin, player.CurrentAmountGems());
