@@ -163,7 +163,7 @@ public class LevelSolveAttemptTracker : MonoBehaviour {
 			playerStatistics = LevelPlayerStatistics.FromJSON(JSONResponse);
 		}catch(Exception) {
 			AGLog.sLogError(AGLog.Topic.WWW, "Failed to parse json from server");
-			playerStatisticsFetchError = request.error;
+			playerStatisticsFetchError = request.error ?? "Failed to parse json from server";
 			playerStatistics = null;
 		}
 
