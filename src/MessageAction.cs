@@ -81,6 +81,9 @@ public class MessageAction
         {
             Type = ActionType.PlayLevel;
             ValueStr = split[1];
+        }else
+        {
+            Type = (ActionType)Enum.Parse(typeof(ActionType), actionType);
         }
         
     }

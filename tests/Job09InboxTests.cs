@@ -44,6 +44,17 @@ public class Job09InboxTests : GameTest
 		Assert.Equal("Daily Reward", daily.Title);
 		Assert.Equal(2 * GameConfig.Instance.gemsDailyReward, daily.Action.ValueUInt);
 
+		// a message's "go to a screen" action: a button with its label and no coins; pressed, the message is read
+		Find<MessageService>().AddMessage(Message.FromJSONObject(new JSONObject("{\"id\":\"screen\",\"title\":\"New portal\",\"body\":\"Have a look.\","
+			+ "\"createdAt\":\"2020-01-01T00:00:00Z\",\"actionPath\":\"GoToScreen/Portal\",\"actionLabel\":\"Show\"}")));
+		Press(Named<Button>("Inbox"));
+		Tap(Find<MessageInboxPanel>().messagesList.GetComponentsInChildren<MessageInboxEntry>().Single(e => e.TitleText.text == "New portal").GetComponent<Toggle>());
+		detail = Find<MessageInboxDetail>();
+		Assert.Equal("Show", detail.actionButton.ButtonText.text);
+		Assert.False(detail.actionButton.GemsRoot.gameObject.activeSelf);
+		Press(detail.actionButton.GetComponent<Button>());
+		Assert.DoesNotContain(Find<MessageService>().Messages, m => m.Title == "New portal");
+
 		// a message's "play a level" action: another player's level opened in the solve scene
 		string level = UploadLevel(NewPlayer(), MultiplayerPortal.PortalType.First);
 		Find<MessageService>().AddMessage(Message.FromJSONObject(new JSONObject("{\"id\":\"play\",\"title\":\"Try this\",\"body\":\"A level for you.\","
