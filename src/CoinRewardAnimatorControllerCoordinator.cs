@@ -58,7 +58,7 @@ public class CoinRewardAnimatorControllerCoordinator : MonoBehaviour
 
     IEnumerator ShowRoutine(Level finishedLevel, int numberOfCoinsCollected)
     {
-        int newCoins = numberOfCoinsCollected - levelAmountCoinsBeforeCompletion;
+        int newCoins = Mathf.Max(0, numberOfCoinsCollected - levelAmountCoinsBeforeCompletion);
 
         int coinsBefore = (int)Singleton<Player>.Instance.CurrentAmountGems() - newCoins;
         int coinsNow = coinsBefore;

@@ -131,6 +131,13 @@ public class Job03CampaignLevelTests : LevelTest
 		Restart();
 		Assert.True(Player.Instance.IsCampaignLevelFinished(level));
 		Assert.Equal(1u, Player.Instance.CurrentAmountGems());
+
+		// played again without the coin: the reward screen's total is the player's coins
+		EnterLevel("level1");
+		PlaceFromDrawer(ElementType.Trampoline, new Vector2(-6f, -3.5f));
+		Press(Named<Button>("Play button"));
+		ReachAltar();
+		Assert.Equal("1", Find<CoinRewardAnimatorControllerCoordinator>().totalCoinsText.text);
 	}
 
 	[Fact]
