@@ -132,7 +132,7 @@ public class CommunityLevelCreateScene : BaseBehaviour
 
 	private void DisplayAvailableElements()
 	{
-		ElementType[] elementTypes = MultiplayerPortal.CurrentPortal.ElementTypes;
+		ElementType[] elementTypes = MultiplayerPortal.CurrentPortal != null ? MultiplayerPortal.CurrentPortal.ElementTypes : new ElementType[0];
 		
 		foreach( ElementType elementType in elementTypes )
 		{
