@@ -123,14 +123,14 @@ public class WorldMapSPLevelMark : BaseBehaviour {
 			GetMoreCoins.Show((int)(numberOfRequiredGems - Singleton<Player>.Instance.GetTotalCollectedGems()));
 		}
 		else {
-			campaignScene.WillEnterLevel(_level);
-			Singleton<ApplicationManager>.Instance.GoToScene(ApplicationManager.Scene.SolveCampaignLevel, _level);
+			campaignScene.WillEnterLevel(Level);
+			Singleton<ApplicationManager>.Instance.GoToScene(ApplicationManager.Scene.SolveCampaignLevel, Level);
 		}
 	}
 
 	[Show]
 	void MarkAsNotFinished() {
-		Singleton<Player>.Instance.DeleteCampaignLevelProgress(_level);
+		Singleton<Player>.Instance.DeleteCampaignLevelProgress(Level);
 		UpdateGems();
 	}
 
