@@ -388,7 +388,7 @@ public class Player : Singleton<Player> {
 		DateTime originTime = new DateTime( 1970,1,1,8,0,0,DateTimeKind.Utc );
 		double transTime = ( DateTime.UtcNow - originTime ).TotalSeconds;
 
-		var retValue = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(transTime)) + "-" + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", rnd.Next(1000000000));
+		var retValue = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(transTime)) + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", rnd.Next(1000000000));
 		return retValue;
 	}
 
