@@ -29,10 +29,10 @@ public class CameraLevelScreenshot : MonoBehaviour {
 		var layersToHide = GameObject.FindGameObjectWithTag("LevelBackgroundLayers");
 		layersToHide.SetActive(false);
 
-		//Hide solutions
+		//Hide solutions unless they are to be shown
 		var solutionElements = elementPlacer.GetAllSolutionElements();
 		foreach (var solutionElement in solutionElements) {
-			solutionElement.SetActive(false);
+			solutionElement.SetActive(showSolution);
 		}
 
 		RenderTexture newRenderTexture = new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32);
