@@ -25,7 +25,8 @@ public class UIList : MonoBehaviour {
 	}
 
 	public void SetInfoMessage(string message) {
-		exclusiveChildren.ActivateExclusiveChild(infoText.transform);
+		if (hasExclusiveChildren)
+			exclusiveChildren.ActivateExclusiveChild(infoText.transform);
 		infoText.text = message;
 	}
 
