@@ -72,6 +72,7 @@ public class CampaignScene : BaseBehaviour
     void Start()
     {
         HandleWorldMapMark(firstLevel, false, false);
+        lastEnteredLevelIdentifier = null;
 
         if (lastReachedMark != null) {
             ScrollToMark(lastReachedMark);
