@@ -276,7 +276,7 @@ public class Player : Singleton<Player> {
 		}
 	}
 
-	const  int serializeVersion = 14;
+	const  int serializeVersion = 15;
 
 	/// <summary>
 	/// Saves to disk.
@@ -388,7 +388,7 @@ public class Player : Singleton<Player> {
 		DateTime originTime = new DateTime( 1970,1,1,8,0,0,DateTimeKind.Utc );
 		double transTime = ( DateTime.UtcNow - originTime ).TotalSeconds;
 
-		var retValue = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(transTime)) + "-" + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", rnd.Next(1000000000));
+		var retValue = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(transTime)) + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", rnd.Next(1000000000));
 		return retValue;
 	}
 
@@ -547,10 +547,10 @@ public class Player : Singleton<Player> {
 
 	private IEnumerator SaveToDiskDelayed() {
 		yield return new WaitForSeconds(1.0f); // Wait and save once
+		this.saveWhenPossibleCurrentRoutine = null;
 		if(this.saveWhenPossible){
 			SaveToDisk();
 		}
-		this.saveWhenPossibleCurrentRoutine = null;
 	}
 
 	#endregion
@@ -594,6 +594,7 @@ public class Player : Singleton<Player> {
 		FBWrapper.FBUser fbUser = fbUserRoutine.Value;
 		if (fbUser == null) {
 			AGLog.sLogError (AGLog.Topic.Facebook, "GetCurrentFBUser failed to retrieve a user");
+			OnFacebookLoginFailedEvent.Invoke ();
 			yield break;
 		}
 
@@ -603,6 +604,7 @@ public class Player : Singleton<Player> {
 		List<FBWrapper.FBUser> fbFriends = fbFriendsRoutine.Value;
 		if (fbFriends == null) {
 			AGLog.sLogError (AGLog.Topic.Facebook, "GetCurrentFBUser failed friends");
+			OnFacebookLoginFailedEvent.Invoke ();
 			yield break;
 		}
 
