@@ -3,8 +3,8 @@ using UnityEngine.Events;
 
 public class DragNotificationCenter : MonoBehaviour {
 
-    public event UnityAction<GameObject> OnElementStartedDrag;
-    public event UnityAction<GameObject> OnElementEndedDrag;
+    public event UnityAction<GameObject> OnElementStartedDrag = delegate { };
+    public event UnityAction<GameObject> OnElementEndedDrag = delegate { };
 
 	public void ElementStartedDrag(GameObject target){
         OnElementStartedDrag(target);        
