@@ -47,6 +47,7 @@ public class AvailableElementsDrawer : MonoBehaviour
     public void AddElement(ElementType type, UnityAction<ElementType> selectionCallback, int NumAvailableElements = 1)
     {
         GameObject sameElementSelectionButtonGameObject = null;
+        bool hadNoElements = totalNumAvailableElements == 0;
 
         if (NumAvailableElements == -1)
         {
@@ -78,7 +79,7 @@ public class AvailableElementsDrawer : MonoBehaviour
             elementSelectionButton.ElementType = type;
             elementSelectionButton.NumAvailableElements = NumAvailableElements;
 
-            totalNumAvailableElements++;
+            totalNumAvailableElements += NumAvailableElements == -1 ? 1 : NumAvailableElements;
 
             availableItemInstance.transform.SetParent(transform, false);
 
@@ -93,7 +94,7 @@ public class AvailableElementsDrawer : MonoBehaviour
             sameElementSelectionButtonGameObject.GetComponent<ElementSelectionButton>().NumAvailableElements++;
         }
 
-        if (totalNumAvailableElements == 1)
+        if (hadNoElements && totalNumAvailableElements > 0)
         {
             OnElementsAvailable.Invoke();
         }
@@ -104,7 +105,10 @@ public class AvailableElementsDrawer : MonoBehaviour
         ElementSelectionButton elementSelectionButton = FindElementSelectionButtonForType(type);
         if (elementSelectionButton != null)
         {
-            totalNumAvailableElements--;
+            if (elementSelectionButton.NumAvailableElements >= 0)
+            {
+                totalNumAvailableElements--;
+            }
             if (elementSelectionButton.NumAvailableElements > 0)
             {
                 elementSelectionButton.NumAvailableElements--;
@@ -137,7 +141,10 @@ public class AvailableElementsDrawer : MonoBehaviour
         ElementSelectionButton elementSelectionButton = FindElementSelectionButtonForType(type);
         if (elementSelectionButton != null)
         {
-            totalNumAvailableElements++;
+            if (elementSelectionButton.NumAvailableElements >= 0)
+            {
+                totalNumAvailableElements++;
+            }
             if (totalNumAvailableElements == 1)
             {
                 OnElementsAvailable.Invoke();
