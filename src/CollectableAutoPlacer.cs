@@ -93,6 +93,8 @@ public class CollectableAutoPlacer : BaseBehaviour {
 		}
 		
 		TrimEndPositions(objectsToWatch.Length);
+		if (positions.Count == 0)
+			positions.Add(objectsLastPositions[0]);
 		EnsureAtLeastThreePositions();
 
 		if (gameController.GetCurrentState() == GameController.GameState.PrepareForUpload) {

@@ -190,7 +190,7 @@ public class SelectionManager : MonoBehaviour {
 	private void OnSolutionElementCreated(GameObject createdElement) {
 		GameController.GameState currentGameState = gameController.GetCurrentState ();
 
-		if (currentGameState != GameController.GameState.Solution) {
+		if (currentGameState != GameController.GameState.Solution && currentGameState != GameController.GameState.Create) {
 			SelectableObjectScript scriptToConfigure = createdElement.GetComponent<SelectableObjectScript> ();
 			if (scriptToConfigure != null) {
 				scriptToConfigure.enabled = false;

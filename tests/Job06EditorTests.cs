@@ -128,6 +128,32 @@ public class Job06EditorTests : CommunityTest
 		Assert.True(Find<LevelManager>().CurrentLevel.IsLocal());
 	}
 
+	[Fact]
+	public void AStillBallGetsItsCoinsAndAHiddenElementLoadedIsSelectable()
+	{
+		// a test play where the ball does not move: the three coins are placed all the same
+		MultiplayerPortal.CurrentType = MultiplayerPortal.PortalType.Third;
+		Load("CommunityLevelCreateScene");
+		Until(() => Player.Instance.ExistsInBackend());
+		PlaceFromPalette(ElementType.Cannon, new Vector2(1f, 1f));
+		TestPlay(0f);
+		Assert.Equal(3, Find<ElementPlacer>().GetAllLayoutElementsOfTypes(new[] { ElementType.Collectable }).Length);
+
+		// the cannon hidden, the level saved and loaded again: while editing, a touch selects the hidden cannon
+		Touch(new Vector2(1f, 1f), TouchPhase.Began);
+		Touch(new Vector2(1f, 1f), TouchPhase.Ended);
+		Press(Named<Button>("Return to editing"));
+		Press(Named<Button>("Save level"));
+		Press(Named<Button>("Load level"));
+		Press(Find<LevelSelectionGrid>().grid.GetChild(0).GetComponent<Button>());
+		Frames(1);
+		Assert.Equal(1, Find<ElementPlacer>().GetNumSolutionElements());
+		Assert.False(ElementControlHelper.instance.enabled);
+		Touch(new Vector2(1f, 1f), TouchPhase.Began);
+		Touch(new Vector2(1f, 1f), TouchPhase.Ended);
+		Assert.True(ElementControlHelper.instance.enabled);
+	}
+
 	// Play pressed; the physics engine's part: the ball moves for a while, then comes to rest in the altar, whose lift reaches its top
 	static void TestPlay(float seconds)
 	{
