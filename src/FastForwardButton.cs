@@ -69,7 +69,7 @@ public class FastForwardButton : MonoBehaviour
 		sfxPlayer.Play();
 		var firstClipLength = buttonPressedClip.length - .02f;
 
-		while (sfxPlayer.time <= firstClipLength)
+		while (sfxPlayer.isPlaying && sfxPlayer.time <= firstClipLength)
 		{
 			if (!heldDown)
 				yield break;

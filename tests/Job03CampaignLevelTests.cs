@@ -167,8 +167,10 @@ public class Job03CampaignLevelTests : LevelTest
 		Assert.False(ball.isKinematic);
 		ball.position = new Vector2(3f, -4f); // where the physics engine took it
 		FastForwardButton fastForward = Find<FastForwardButton>();
-		Hold(fastForward); // twice the speed while held down
+		Hold(fastForward); // twice the speed while held down; once the pressed sound has ended, the loop sound plays
 		Assert.Equal(2f, Time.timeScale);
+		Frames(30);
+		Assert.Equal(fastForward.buttonLoopClip, fastForward.sfxPlayer.clip);
 		Release(fastForward);
 		Assert.Equal(1f, Time.timeScale);
 		Hold(fastForward);

@@ -23,13 +23,13 @@ namespace UnityEngine
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 
-		// Seconds of game time since Play, wrapped when looping and held at the end otherwise.
+		// Seconds of game time since Play, wrapped when looping; back to zero once a clip that does not loop has ended.
 		public float time {
 			get {
 				if (!playing || clip == null) return 0f;
 				float elapsed = Time.time - playStartTime;
 				if (clip.length <= 0f) return 0f;
-				return loop ? elapsed % clip.length : Mathf.Min(elapsed, clip.length);
+				return loop ? elapsed % clip.length : elapsed < clip.length ? elapsed : 0f;
 			}
 		}
 
