@@ -119,7 +119,7 @@ public class ElementSandboxRenderer : BaseBehaviour {
 
 	IEnumerator fadeToCoroutine(float alpha, float duration){
 		float t = 0.0f;
-		float updatedAlpha = 1f;
+		float updatedAlpha = spriteRenderers [0].color.a;
 
 		while (t < 1) {
 

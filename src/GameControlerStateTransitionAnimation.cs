@@ -18,7 +18,8 @@ public class GameControlerStateTransitionAnimation : BaseBehaviour {
 	}
 
 	void OnDestroy() {
-		gameController.RemoveStateAction(transitionType, targetState, Fire);
+		if (gameController != null)
+			gameController.RemoveStateAction(transitionType, targetState, Fire);
 	}
 
 	void Fire() {

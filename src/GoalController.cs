@@ -46,5 +46,6 @@ public class GoalController : MonoBehaviour {
 		private void OnDestroy ()
 		{
 				gameController.OnPlayStateEntered -= OnPlayStateEntered;
+				levelManager.WillInstantiateLevel -= WillInstantiateLevel;
 		}
 }

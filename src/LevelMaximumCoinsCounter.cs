@@ -21,6 +21,7 @@ public class LevelMaximumCoinsCounter : MonoBehaviour
             return;
         }
 
+        coinsCounterRoot.gameObject.SetActive(true);
         int collectedGems = Singleton<Player>.Instance.GetMaximumNumberOfCollectedGemsInCampaignLevel(level);
         text.text = collectedGems.ToString() + "/3";
     }
