@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Job01StartTests : GameTest
+public class StartTests : GameTest
 {
 	[Fact]
 	public void PlayerRegistersOnceAndKeepsItsIdAcrossARestart()
