@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job02WorldMapTests : GameTest
+public class WorldMapTests : GameTest
 {
 	static WorldMapSPLevelMark Mark(string level)
 	{
