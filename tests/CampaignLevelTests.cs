@@ -66,7 +66,7 @@ public abstract class LevelTest : GameTest
 	}
 }
 
-public class Job03CampaignLevelTests : LevelTest
+public class CampaignLevelTests : LevelTest
 {
 	[Fact]
 	public void SolutionIsBuiltWithTouchesAndTheAltarRewardsTheLevel()
