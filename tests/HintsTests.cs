@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job04HintsTests : LevelTest
+public class HintsTests : LevelTest
 {
 	[Fact]
 	public void HintsAreFreeFirstThenCostCoinsOrAVideo()
