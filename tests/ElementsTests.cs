@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job05ElementsTests : LevelTest
+public class ElementsTests : LevelTest
 {
 	ElementPlacer placer;
 	Rigidbody2D ball;
