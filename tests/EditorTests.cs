@@ -35,7 +35,7 @@ public abstract class CommunityTest : LevelTest
 	}
 }
 
-public class Job06EditorTests : CommunityTest
+public class EditorTests : CommunityTest
 {
 	[Fact]
 	public void TemplateLevelIsEditedSavedLoadedTestPlayedValidatedAndUploaded()
