@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job07CommunityPanelTests : GameTest
+public class CommunityPanelTests : GameTest
 {
 	[Fact]
 	public void PanelListsMyLevelsCollectsLikesOnceDeletesUnlocksSlotsAndPlaysOrCreates()
