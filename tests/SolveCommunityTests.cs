@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job08SolveCommunityTests : CommunityTest
+public class SolveCommunityTests : CommunityTest
 {
 	[Fact]
 	public void AnotherPlayersRandomLevelsAreSolvedRatedAndPaidForUntilNoneIsLeft()
