@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job09InboxTests : GameTest
+public class InboxTests : GameTest
 {
 	[Fact]
 	public void ServerMessagesArriveOnceSurviveARestartPayOnceAndTheDailyRewardComesNextDay()
