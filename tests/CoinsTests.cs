@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job10CoinsTests : GameTest
+public class CoinsTests : GameTest
 {
 	[Fact]
 	public void PacksGiveCoinsOnlyWhenPaidAndVideosOnlyWhenFinishedAndTheHudCounts()
