@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job11FacebookTests : GameTest
+public class FacebookTests : GameTest
 {
 	[Fact]
 	public void LoginRewardsOnceSyncsTheFacebookIdAndSendsInvites()
