@@ -2,7 +2,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job12BackendSyncTests : GameTest
+public class BackendSyncTests : GameTest
 {
 	[Fact]
 	public void ProgressReachesTheServerTheUdidIsAcknowledgedAndThePushAnswerIsKept()
