@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job13PopupsTests : GameTest
+public class PopupsTests : GameTest
 {
 	[Fact]
 	public void PopupsAnswerTheMusicMovesOnAndALevelIsEnteredAndLeftBehindTheLoadingScreen()
