@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job14CameraTests : LevelTest
+public class CameraTests : LevelTest
 {
 	static void Wheel(float scroll, int times)
 	{
