@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job15DebugToolsTests : LevelTest
+public class DebugToolsTests : LevelTest
 {
 	[Fact]
 	public void SwitchedPlayerGetsSolvedLevelsResetAndPlaysALevelById()
