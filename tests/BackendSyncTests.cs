@@ -1,4 +1,4 @@
-// Job 12, backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission popup's "Yes!" sends the push token, the answer is kept.
+// Backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission popup's "Yes!" sends the push token, the answer is kept.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 14, the camera: fitted to the level's bounds, a pinch on the background zooms, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
+// The camera: fitted to the level's bounds, a pinch on the background zooms, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

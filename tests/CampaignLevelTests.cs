@@ -1,4 +1,4 @@
-// Job 3, a campaign level: the drawer's elements placed, moved, turned, flipped and removed with touches, overlaps refused, the altar reached and rewarded, Reset and Fast-forward, attempts kept on leaving and restored for coins; and LevelTest, the level scenes tests' base.
+// A campaign level: the drawer's elements placed, moved, turned, flipped and removed with touches, overlaps refused, the altar reached and rewarded, Reset and Fast-forward, attempts kept on leaving and restored for coins; and LevelTest, the level scenes tests' base.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Job 10, coins: the HUD counter, a coin pack bought in the Get More Coins popup (billing stand-in), coins for a watched video ad.
+// Coins: the HUD counter, a coin pack bought in the Get More Coins popup (billing stand-in), coins for a watched video ad.
 using System.Linq;
 using Soomla.Store;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 7, the community panel on the world map, and a campaign level cloned into the editor.
+// The community panel on the world map, and a campaign level cloned into the editor.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 15, debug tools: the world map's (switch the player id, reset the solved community levels, play a level by id) and autoplay in a level scene.
+// Debug tools: the world map's (switch the player id, reset the solved community levels, play a level by id) and autoplay in a level scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

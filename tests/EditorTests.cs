@@ -1,4 +1,4 @@
-// Job 6, the level editor: a template level edited with the portal's palette, saved, loaded, test-played, validated, its coins placed, elements hidden and uploaded; and CommunityTest, the community scenes tests' base.
+// The level editor: a template level edited with the portal's palette, saved, loaded, test-played, validated, its coins placed, elements hidden and uploaded; and CommunityTest, the community scenes tests' base.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 5, elements in play: each element's script reacting to the collision and trigger messages the physics engine sends it.
+// Elements in play: each element's script reacting to the collision and trigger messages the physics engine sends it.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 11, Facebook: a failed sync reported, log in, the one-time login reward, the sync to /Player/SyncWithFacebook, an invite to /FBInvite/Add.
+// Facebook: a failed sync reported, log in, the one-time login reward, the sync to /Player/SyncWithFacebook, an invite to /FBInvite/Add.
 using System;
 using System.IO;
 using Facebook.Unity;

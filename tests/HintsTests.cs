@@ -1,4 +1,4 @@
-// Job 4, hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
+// Hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;

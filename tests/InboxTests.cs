@@ -1,4 +1,4 @@
-// Job 9, the inbox: the server's messages kept on disk once each, a reward collected once, the daily reward on a new day.
+// The inbox: the server's messages kept on disk once each, a reward collected once, the daily reward on a new day.
 using System;
 using System.IO;
 using System.Linq;

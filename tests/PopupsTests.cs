@@ -1,4 +1,4 @@
-// Job 13, popups and sound: the generic popup's answers, settings with a button sound, the music playlist, the loading screen and the exit popup.
+// Popups and sound: the generic popup's answers, settings with a button sound, the music playlist, the loading screen and the exit popup.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 8, solving community levels: another player's random level of the portal solved (result posted, coins for its coins), liked or disliked, the next one paid for; no level left shows the message; a failed download.
+// Solving community levels: another player's random level of the portal solved (result posted, coins for its coins), liked or disliked, the next one paid for; no level left shows the message; a failed download.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Job 1, the start: the singletons, the player registered with the server and kept across a restart.
+// The start: the singletons, the player registered with the server and kept across a restart.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 2, the world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level, friends' progress pins.
+// The world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level, friends' progress pins.
 using System;
 using Facebook.Unity;
 using UnityEngine;
