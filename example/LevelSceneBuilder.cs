@@ -143,7 +143,7 @@ public static class LevelSceneBuilder
 		BuildUI(p);
 
 		// The element controls: the scene's copy of the tool prefab, out of sight until an element is selected
-		GameObject helperObject = (GameObject)UnityEngine.Object.Instantiate(p.prefabManager.ElementControlHelperPrefab);
+		GameObject helperObject = UnityEngine.Object.Instantiate(p.prefabManager.ElementControlHelperPrefab);
 		helperObject.name = "ElementControlHelper";
 		helperObject.transform.SetParent(root.transform, false);
 		helperObject.transform.position = new Vector3(-1000f, 0f, -2f);
