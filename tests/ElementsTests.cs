@@ -124,7 +124,7 @@ public class ElementsTests : LevelTest
 		Transform from = portal.transform.GetChild(0), to = portal.transform.GetChild(1);
 		BallAt(from.position.x, from.position.y);
 		from.SendMessage("OnTriggerEnter2D", ballCollider);
-		Until(() => ((Vector2)ball.position - (Vector2)to.position).magnitude < 0.01f);
+		Until(() => (ball.position - (Vector2)to.position).magnitude < 0.01f);
 		Assert.Equal(0f, ball.GetComponent<SpriteRenderer>().color.a);
 		BallAt(0f, 14f);
 		Until(() => !ball.GetComponent<PortalEffectScript>().isTravelling);
