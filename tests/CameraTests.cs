@@ -1,9 +1,9 @@
-// Job 14, the camera: fitted to the level's bounds, a pinch on the background zooms, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
+// The camera: fitted to the level's bounds, a pinch on the background zooms, the wheel's zoom clamped between the closest view and the playable area, a level screenshot as a PNG.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job14CameraTests : LevelTest
+public class CameraTests : LevelTest
 {
 	static void Wheel(float scroll, int times)
 	{

@@ -1,8 +1,8 @@
-// Job 12, backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission popup's "Yes!" sends the push token, the answer is kept.
+// Backend sync: progress and coins reach the server, the OpenUDID is acknowledged once, the push permission popup's "Yes!" sends the push token, the answer is kept.
 using UnityEngine;
 using Xunit;
 
-public class Job12BackendSyncTests : GameTest
+public class BackendSyncTests : GameTest
 {
 	[Fact]
 	public void ProgressReachesTheServerTheUdidIsAcknowledgedAndThePushAnswerIsKept()

@@ -1,4 +1,4 @@
-// Job 10, coins: the HUD counter, a coin pack bought in the Get More Coins popup (billing stand-in), coins for a watched video ad.
+// Coins: the HUD counter, a coin pack bought in the Get More Coins popup (billing stand-in), coins for a watched video ad.
 using System.Linq;
 using Soomla.Store;
 using UnityEngine;
@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job10CoinsTests : GameTest
+public class CoinsTests : GameTest
 {
 	[Fact]
 	public void PacksGiveCoinsOnlyWhenPaidAndVideosOnlyWhenFinishedAndTheHudCounts()

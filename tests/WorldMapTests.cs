@@ -1,11 +1,11 @@
-// Job 2, the world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level, friends' progress pins.
+// The world map: marks unlocked by campaign progress, a coin-locked mark, a mark entering its level, friends' progress pins.
 using System;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job02WorldMapTests : GameTest
+public class WorldMapTests : GameTest
 {
 	static WorldMapSPLevelMark Mark(string level)
 	{

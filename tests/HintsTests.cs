@@ -1,11 +1,11 @@
-// Job 4, hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
+// Hints: the hint screen's free hints, then hints for coins (too few open Get More Coins) or, only when an ad is ready, for a video.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job04HintsTests : LevelTest
+public class HintsTests : LevelTest
 {
 	[Fact]
 	public void HintsAreFreeFirstThenCostCoinsOrAVideo()

@@ -1,9 +1,9 @@
-// Job 5, elements in play: each element's script reacting to the collision and trigger messages the physics engine sends it.
+// Elements in play: each element's script reacting to the collision and trigger messages the physics engine sends it.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job05ElementsTests : LevelTest
+public class ElementsTests : LevelTest
 {
 	ElementPlacer placer;
 	Rigidbody2D ball;
@@ -124,7 +124,7 @@ public class Job05ElementsTests : LevelTest
 		Transform from = portal.transform.GetChild(0), to = portal.transform.GetChild(1);
 		BallAt(from.position.x, from.position.y);
 		from.SendMessage("OnTriggerEnter2D", ballCollider);
-		Until(() => ((Vector2)ball.position - (Vector2)to.position).magnitude < 0.01f);
+		Until(() => (ball.position - (Vector2)to.position).magnitude < 0.01f);
 		Assert.Equal(0f, ball.GetComponent<SpriteRenderer>().color.a);
 		BallAt(0f, 14f);
 		Until(() => !ball.GetComponent<PortalEffectScript>().isTravelling);

@@ -1,9 +1,9 @@
-// Job 1, the start: the singletons, the player registered with the server and kept across a restart.
+// The start: the singletons, the player registered with the server and kept across a restart.
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Job01StartTests : GameTest
+public class StartTests : GameTest
 {
 	[Fact]
 	public void PlayerRegistersOnceAndKeepsItsIdAcrossARestart()

@@ -1,10 +1,10 @@
-// Job 15, debug tools: the world map's (switch the player id, reset the solved community levels, play a level by id) and autoplay in a level scene.
+// Debug tools: the world map's (switch the player id, reset the solved community levels, play a level by id) and autoplay in a level scene.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job15DebugToolsTests : LevelTest
+public class DebugToolsTests : LevelTest
 {
 	[Fact]
 	public void SwitchedPlayerGetsSolvedLevelsResetAndPlaysALevelById()
