@@ -21,16 +21,16 @@ public class DailyRewardManager : MonoBehaviour {
         Message message = null;
         if (ts.Days == 1)
         {
-            uint totalReward = (uint)Singleton<GameConfig>.Instance.gemsDailyReward* 2;
+            uint totalReward = Singleton<GameConfig>.Instance.gemsDailyReward* 2;
             message = new Message(string.Empty, "Daily Reward",
-                    string.Format("Since you've played yesterday, you get to have {0} coins. Play tomorrow to get {0} coins!", (uint)Singleton<GameConfig>.Instance.gemsDailyReward * 2),
+                    string.Format("Since you've played yesterday, you get to have {0} coins. Play tomorrow to get {0} coins!", Singleton<GameConfig>.Instance.gemsDailyReward * 2),
                     new MessageAction("CollectReward/" + totalReward, "Collect"), System.DateTime.Now);
         }
         else if (ts.Days > 0)
         {
-            uint totalReward = (uint)Singleton<GameConfig>.Instance.gemsDailyReward;
+            uint totalReward = Singleton<GameConfig>.Instance.gemsDailyReward;
             message = new Message(string.Empty, "Daily Reward",
-                string.Format("Play tomorrow to get {0} coins!", (uint)Singleton<GameConfig>.Instance.gemsDailyReward * 2), 
+                string.Format("Play tomorrow to get {0} coins!", Singleton<GameConfig>.Instance.gemsDailyReward * 2), 
                 new MessageAction("CollectReward/" + totalReward, "Collect"), System.DateTime.Now);
         }
         if (message != null)
