@@ -141,7 +141,7 @@ public class CannonScript : MonoBehaviour {
 		while (isInPlayMode && !rigidbodyPhysicalController.IsObjectDestroyed && timeToWait > 0 && rigidbodyToFire.IsTouching (cannonAttractorCollider)) {
 			yield return new WaitForFixedUpdate ();
 
-			offsetToCenter = (Vector2)rigidbodyToFire.position - cannonCenter;
+			offsetToCenter = rigidbodyToFire.position - cannonCenter;
 			if (offsetToCenter.sqrMagnitude <= positionFreezeThreshold) {
 				timeToWait -= Time.fixedDeltaTime;
 			} else {
