@@ -83,9 +83,9 @@ public class AvailableElementsDrawer : MonoBehaviour
 
             availableItemInstance.transform.SetParent(transform, false);
 
-            elementSelectionButton.OnElementChosen += delegate (ElementSelectionButton arg0, ElementType arg1) {
+            elementSelectionButton.OnElementChosen += delegate (ElementSelectionButton button, ElementType elementType) {
                 blockRaycasts();
-                selectionCallback(arg1);
+                selectionCallback(elementType);
             };
         }
         else
