@@ -65,28 +65,28 @@ public class ElementStateList {
 	private List<ElementState> elementStates = new List<ElementState>();
 
 	public static ElementStateList FromGameObject(GameObject root){
-		ElementStateList obj = new ElementStateList ();
-		obj.elementStates = new List<ElementState>();
+		ElementStateList stateList = new ElementStateList ();
+		stateList.elementStates = new List<ElementState>();
 		int count = root.transform.childCount;
 		for (int i = 0; i < count; i++) {
 			GameObject go = root.transform.GetChild (i).gameObject;
 			ElementState state = ElementState.FromGameObject (go);
 			if (state != null) {
-				obj.elementStates.Add (state);
+				stateList.elementStates.Add (state);
 			}
 		}
-		return obj;
+		return stateList;
 	}
 	public static ElementStateList FromGameObjects(GameObject[] gameObjects){
-		ElementStateList obj = new ElementStateList ();
-		obj.elementStates = new List<ElementState>();
+		ElementStateList stateList = new ElementStateList ();
+		stateList.elementStates = new List<ElementState>();
 		foreach (var go in gameObjects) {
 			ElementState state = ElementState.FromGameObject (go);
 			if (state != null) {
-				obj.elementStates.Add (state);
+				stateList.elementStates.Add (state);
 			}
 		}
-		return obj;
+		return stateList;
 	}
 
 	public void ToBinaryWriter(BinaryWriter writer){
@@ -99,13 +99,13 @@ public class ElementStateList {
 	}
 
 	public static ElementStateList FromBinaryReader(BinaryReader reader){
-		ElementStateList obj = new ElementStateList ();
-		obj.elementStates = new List<ElementState>();
+		ElementStateList stateList = new ElementStateList ();
+		stateList.elementStates = new List<ElementState>();
 		int rowsCount = reader.ReadInt32 ();
 		for (; rowsCount > 0; rowsCount--) {
-			obj.elementStates.Add (ElementState.FromBinaryReader (reader));
+			stateList.elementStates.Add (ElementState.FromBinaryReader (reader));
 		}
-		return obj;
+		return stateList;
 	}
 
 	public List<ElementState> GetElementsState(){
