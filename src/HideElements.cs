@@ -46,15 +46,15 @@ public class HideElements : MonoBehaviour
 
     void AddHideToggleComponentToTheElements()
     {
-        GameObject[] locations = elementPlacer.GetAllLayoutElements();
-        GameObject[] landscape = elementPlacer.GetAllSolutionElements();
+        GameObject[] layoutElements = elementPlacer.GetAllLayoutElements();
+        GameObject[] solutionElements = elementPlacer.GetAllSolutionElements();
 
-        foreach (GameObject element in locations)
+        foreach (GameObject element in layoutElements)
         {
             AddHideToggleComponentToElement(element);
         }
 
-        foreach (GameObject element in landscape)
+        foreach (GameObject element in solutionElements)
         {
             AddHideToggleComponentToElement(element);
         }
@@ -91,15 +91,15 @@ public class HideElements : MonoBehaviour
 
     void RemoveHideToggleComponentToTheElements()
     {
-        GameObject[] locations = elementPlacer.GetAllLayoutElements();
-        GameObject[] landscape = elementPlacer.GetAllSolutionElements();
+        GameObject[] layoutElements = elementPlacer.GetAllLayoutElements();
+        GameObject[] solutionElements = elementPlacer.GetAllSolutionElements();
 
-        foreach (GameObject element in locations)
+        foreach (GameObject element in layoutElements)
         {
             RemoveHideToggleComponentFromElement(element);
         }
 
-        foreach (GameObject element in landscape)
+        foreach (GameObject element in solutionElements)
         {
             RemoveHideToggleComponentFromElement(element);
         }
