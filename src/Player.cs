@@ -459,11 +459,11 @@ public class Player : Singleton<Player> {
 		
 	[ShowAttribute]
 	private void ChangeGems(uint newGems){
-		uint diff = totalGemsCollected;
+		uint oldGems = totalGemsCollected;
 		totalGemsCollected = newGems;
 		SaveToDiskWhenPossible();
 		// so the HUD gemCounter can update from here
-		OnTotalGemsAmountChanged((int)(totalGemsCollected - diff));
+		OnTotalGemsAmountChanged((int)(totalGemsCollected - oldGems));
 	}
 
 	#endregion
