@@ -74,7 +74,7 @@ public class LevelValidator : MonoBehaviour {
 		}
 		else if (numLayoutElements < minimumLayoutElements)
 		{
-			LevelIsInvalid( "Need at least " + ((int)(minimumLayoutElements - numLayoutElements)) + " more elements in the level" );
+			LevelIsInvalid( "Need at least " + (minimumLayoutElements - numLayoutElements) + " more elements in the level" );
 		}
 		else if (numSolutionElements == 0)
 		{
@@ -82,7 +82,7 @@ public class LevelValidator : MonoBehaviour {
 		}
 		else if (numSolutionElements < minimumElements)
 		{
-			LevelIsInvalid( "Need to hide at least " + ((int)(minimumElements - numSolutionElements)) + " more elements" );
+			LevelIsInvalid( "Need to hide at least " + (minimumElements - numSolutionElements) + " more elements" );
 		}
 		else
 		{
