@@ -5,8 +5,7 @@ public class LevelSolveAttemptWWWPost : MonoBehaviour {
 
 
 	public Coroutine SendToServer(LevelSolveAttempt levelSolveAttempt) {
-		 Coroutine coroutine = StartCoroutine(SendToServerEnumerator(levelSolveAttempt));
-		return coroutine;
+		return StartCoroutine(SendToServerEnumerator(levelSolveAttempt));
 	}
 
 	IEnumerator SendToServerEnumerator(LevelSolveAttempt levelSolveAttempt) {
