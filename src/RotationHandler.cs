@@ -11,23 +11,17 @@ public class RotationHandler : MonoBehaviour
 
     void OnInputCaptureStart(TouchCaptureScript.InputCoords inputCoords)
     {
-        var screenBoundsPoint = inputCoords.world;
-        Vector3 worldPoint = screenBoundsPoint;
-        controlHelper.OnRotationInputCaptureStart(worldPoint);
+        controlHelper.OnRotationInputCaptureStart(inputCoords.world);
     }
 
     void OnInputCaptureMoved(TouchCaptureScript.InputCoords inputCoords)
     {
-        var screenBoundsPoint = inputCoords.world;
-        Vector3 worldPoint = screenBoundsPoint;
-        controlHelper.OnRotationInputCaptureMoved(worldPoint);
+        controlHelper.OnRotationInputCaptureMoved(inputCoords.world);
     }
 
     void OnInputCaptureStop(TouchCaptureScript.InputCoords inputCoords)
     {
-        var screenBoundsPoint = inputCoords.world;
-        Vector3 worldPoint =  screenBoundsPoint;
-        controlHelper.OnRotationInputCaptureStop(worldPoint);
+        controlHelper.OnRotationInputCaptureStop(inputCoords.world);
     }
 
     void OnSecondInputCaptureStart(TouchCaptureScript.InputCoords inputCoords)
