@@ -126,7 +126,7 @@ public class PreventPhysicsOverlapScript : MonoBehaviour
 
 		if(objectRigidbody == null){
 			hadRigidBodyComponent = false;
-			objectRigidbody = gameObject.AddComponent<Rigidbody2D>() as Rigidbody2D;
+			objectRigidbody = gameObject.AddComponent<Rigidbody2D>();
 			objectRigidbody.isKinematic = true;
 		} else {
 			hadRigidBodyComponent = true;
