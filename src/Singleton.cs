@@ -36,7 +36,7 @@ public class Singleton<T> : BaseBehaviour where T : MonoBehaviour {
 		if (prefab == null) {
 			return null;
 		}
-		GameObject singletonGameObject = (GameObject)Instantiate(prefab);
+		GameObject singletonGameObject = Instantiate(prefab);
 		DontDestroyOnLoad(singletonGameObject);
 		return singletonGameObject.GetComponent<T>();
 	}
