@@ -21,7 +21,7 @@ public class SwitchToPlayerWithID : MonoBehaviour
 		this.inputField.onEndEdit.AddListener (OnInputFieldEndEditing);
 	}
 
-	void OnInputFieldEndEditing (string levelId)
+	void OnInputFieldEndEditing (string playerId)
 	{
 		Player.Instance.DEBUG_SwitchBackendIdentifier (this.inputField.text);
 	}
