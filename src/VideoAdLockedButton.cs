@@ -10,7 +10,7 @@ public class VideoAdLockedButton : MonoBehaviour {
 		var button = GetComponent<Button>();
 		originalOnClickedEvent = button.onClick;
 		button.onClick = new Button.ButtonClickedEvent();
-		button.onClick.AddListener(ClickedWantHintButton);
+		button.onClick.AddListener(HandleOnButtonClicked);
 	}
 	
 	void Update () {
@@ -23,7 +23,7 @@ public class VideoAdLockedButton : MonoBehaviour {
 	/// <summary>
 	/// will be called as soon as you click on the Button
 	/// </summary>
-	void ClickedWantHintButton() {
+	void HandleOnButtonClicked() {
 		Singleton<AnalyticsTracker>.Instance.OnVideoAdRequested();
 		ShowAdvertisement();
 	}
