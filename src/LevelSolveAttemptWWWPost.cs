@@ -5,7 +5,8 @@ public class LevelSolveAttemptWWWPost : MonoBehaviour {
 
 
 	public Coroutine SendToServer(LevelSolveAttempt levelSolveAttempt) {
-		return StartCoroutine(SendToServerEnumerator(levelSolveAttempt));
+		 Coroutine coroutine = StartCoroutine(SendToServerEnumerator(levelSolveAttempt));
+		return coroutine;
 	}
 
 	IEnumerator SendToServerEnumerator(LevelSolveAttempt levelSolveAttempt) {
